@@ -1,13 +1,10 @@
 using System;
 using System.Collections.Generic;
-using PDT.BL.Report.Structures;
 using System.Data;
 using System.Data.SqlClient;
 using PDT.Data;
-using PDT.Data.SQL;
 using System.Linq;
 using Microsoft.Win32.SafeHandles;
-using PDT.Data.DataObjects;
 
 namespace RSBL
 {

@@ -5,10 +5,8 @@ using System.Data.SqlClient;
 using System.Linq;
 using Microsoft.VisualBasic;
 using PDT.BL.Common.Classes;
-using PDT.BL.Common.Classes._BusinessLayer.Reports;
 using PDT.BL.Common.Extensions;
 using PDT.Data;
-using PDT.Data.Infrastructure;
 using PDT.Data.Managers;
 using PDTBL3;
 

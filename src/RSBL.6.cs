@@ -8,12 +8,12 @@ using System.Linq;
 using System.Reflection;
 using System.Text;
 using System.Xml;
-using BRATAFEN.BL.Common.Classes;
-using BRATAFEN.BL.Common.Extensions;
-using BRATAFEN.BL.Common.DB;
-using BRATAFEN.Data;
-using BRATAFEN.Data.Managers;
-using bratafenTek;
+using PDT.BL.Common.Classes;
+using PDT.BL.Common.Extensions;
+using PDT.BL.Common.DB;
+using PDT.Data;
+using PDT.Data.Managers;
+using pdtTek;
 using System.Threading;
 
 namespace RSBL

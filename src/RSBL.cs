@@ -5,10 +5,8 @@ using System.Data.SqlClient;
 using System.Linq;
 using System.Xml.Serialization;
 using PDT.Data.Managers;
-using PDT.Data.Util;
 using PDT.BL.Common.Extensions;
 using PDTBL3;
-using PDTBL3.Data;
 using PDT.BL.Common.DB;
 using PDT.BL.Common.Classes;
 using Microsoft.VisualBasic;
@@ -292,7 +290,7 @@ namespace RSBL
             // first day.
             switch (firstDayOfWeekSource)
             {
-                case StartOfWeekOrDaySourceType.Settings: return RSDate.FirstDayOfWeekUser;
+                case StartOfWeekOrDaySourceType.SystemSetting: return RSDate.FirstDayOfWeekUser;
                 default: return RSDate.FirstDayOfWeekRegional;
             }
         }

@@ -1,8 +1,7 @@
 using System;
 using System.Globalization;
 using System.Threading;
-using BRATAFEN.BL.Common.Extensions;
-using ReportPeriod = Utilities.Reports.ReportPeriod;
+using PDT.BL.Common.Extensions;
 
 namespace RSBL
 {

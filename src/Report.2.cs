@@ -21,7 +21,12 @@ namespace RSBL
         /// <summary>
         /// Current export region is exported to printer
         /// </summary>
-        Printer = 3
+        Printer = 3,
+
+        /// <summary>
+        /// Current export region is shown in a dialogue
+        /// </summary>
+        Dialogue = 4
     }
 
     /// <summary>

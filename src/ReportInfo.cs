@@ -312,15 +312,15 @@ namespace RSBL
             // GetStrSelectedFromReportSources reads the returned tables by position, so their
             // order must stay.
             DataSet selDs = RSBL.GetReportSourceNames(
-                               helperSelection:      RSBL.GetSourceFromSelection("Site.Id", reportInfo.SelString, true),
-	                           depSelection:         RSBL.GetSourceFromSelection("Department.Department_Id", reportInfo.SelString, true),
-	                           opStationSelection:   RSBL.GetSourceFromSelection("OperatorStation.OperatorStation_Id", reportInfo.SelString, true),
-	                           prodPlaceSelection:   RSBL.GetSourceFromSelection("ProdPlace.ProdPlace_Id", reportInfo.SelString, true),
-	                           dtTypeGrpSelection:   RSBL.GetSourceFromSelection("DTTypeGroup.DTTypeGroup_Id", reportInfo.SelString, true),
-	                           dtTypeSelection:      RSBL.GetSourceFromSelection("DowntimeType.DTType_Id", reportInfo.SelString, true),
-	                           teamSelection:        RSBL.GetSourceFromSelection("Team.Team_Id", reportInfo.SelString, true),
-	                           orderSelection:       RSBL.GetSourceFromSelection("Orders.Order_ID", reportInfo.SelString, true),
-	                           eventSelection:       RSBL.GetSourceFromSelection("OM_Task.Task_Id", reportInfo.SelString, true));
+                               siteIds:        RSBL.GetSourceFromSelection("Site.Id", reportInfo.SelString, true),
+	                           depIds:         RSBL.GetSourceFromSelection("Department.Department_Id", reportInfo.SelString, true),
+	                           osIds:          RSBL.GetSourceFromSelection("OperatorStation.OperatorStation_Id", reportInfo.SelString, true),
+	                           ppIds:          RSBL.GetSourceFromSelection("ProdPlace.ProdPlace_Id", reportInfo.SelString, true),
+	                           dttypeGroupIds: RSBL.GetSourceFromSelection("DTTypeGroup.DTTypeGroup_Id", reportInfo.SelString, true),
+	                           dttypeIds:      RSBL.GetSourceFromSelection("DowntimeType.DTType_Id", reportInfo.SelString, true),
+	                           teamIds:        RSBL.GetSourceFromSelection("Team.Team_Id", reportInfo.SelString, true),
+	                           orderIds:       RSBL.GetSourceFromSelection("Orders.Order_ID", reportInfo.SelString, true),
+	                           taskIds:        RSBL.GetSourceFromSelection("OM_Task.Task_Id", reportInfo.SelString, true));
 
 			reportInfo.SourceNodes = new ReportSources(selDs);
 			reportInfo.StrSelected = GetStrSelectedFromReportSources(reportInfo, selDs);

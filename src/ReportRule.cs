@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Data;
 using PDT.BL.Common.Extensions;
+using static RSBL.RSBL;
 
 namespace RSBL
 {

@@ -1,0 +1,16 @@
+using System;
+
+namespace PDT.BL.Common.Extensions
+{
+    public static class StringExtensions
+    {
+        /// <summary>
+        /// The enum member of that name, else the fallback.
+        /// </summary>
+        public static T ToEnum<T>(this string value, T fallback) where T : struct
+        {
+            T result;
+            return Enum.TryParse(value, out result) && Enum.IsDefined(typeof(T), result) ? result : fallback;
+        }
+    }
+}
