@@ -1,0 +1,1 @@
+SELECT COALESCE((SELECT Client_Id FROM RS_ClientId), 0)

@@ -1,0 +1,1 @@
+SELECT Entity_Id, Name FROM EntityLocalization WHERE TypeId = @TypeId AND Language = @Language;

@@ -1,0 +1,1 @@
+SELECT ProdPlace_Id, ProdPlaceDes, GoalAvailability FROM PDT_Stat WHERE Client_Id = @Client_id GROUP BY ProdPlace_Id ORDER BY ProdPlace_Id;

@@ -1,0 +1,1 @@
+SELECT BeginTime FROM Installation ORDER BY BeginTime LIMIT 1;

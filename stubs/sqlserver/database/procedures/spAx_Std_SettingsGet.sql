@@ -1,0 +1,1 @@
+SELECT Subject, Value FROM Settings;
