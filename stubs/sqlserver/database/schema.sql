@@ -23,3 +23,47 @@ CREATE TABLE PDT_Stat (Client_Id INT, ProdPlace_Id INT, ProdPlaceDes NVARCHAR, D
 
 -- When the system was installed: the earliest report start (spAx_Std_InstallationDateGet).
 CREATE TABLE Installation (BeginTime DATETIME);
+
+-- Saved custom reports (spSaveCustomReport and the readers of Report.FromDataRow and CreateReportInfo).
+CREATE TABLE CustomReport (CustomReport_Id INTEGER PRIMARY KEY, CustomReportName NVARCHAR, RepId INT,
+    SelectionList NVARCHAR, SelectionListSQL NVARCHAR, AccessLevel BIT, FromDate DATETIME, ToDate DATETIME,
+    PeriodType INT, PeriodValue INT, PeriodDivision INT, SpeedUnit INT, Created DATETIME, Updated DATETIME,
+    Notes NVARCHAR, Orientation BIT, Pdf INT, SortOrder BIT, OrderIdSelection NVARCHAR, ArticleIdSelection NVARCHAR,
+    TaskIdSelection NVARCHAR, User_Id INT, CreatedByUser_Id INT, UserGroups NVARCHAR, Departments NVARCHAR,
+    IsTempDttypeGroup BIT NOT NULL DEFAULT 0, FirstDayOfWeekSource SMALLINT NOT NULL DEFAULT 0,
+    StartTimeOfDaySource SMALLINT NOT NULL DEFAULT 0, TimeZoneId NVARCHAR);
+
+-- A custom report's custom fields: ParamName is a ReportCustParams name.
+CREATE TABLE ReportCustomField (CustomRepId INT, ParamName NVARCHAR, ParamValue NVARCHAR);
+
+-- Report notes per report run (spSetNotes).
+CREATE TABLE ReportNotes (Client_Id INT PRIMARY KEY, Notes NVARCHAR);
+
+-- Delivery schedules of custom reports, with one interval row per interval value (a weekday or a day of
+-- the month). IntervalTypeId and IntervalSubtypeId are RSBL.IntervalType numbers.
+CREATE TABLE Schedule (ScheduleId INTEGER PRIMARY KEY, CustomReportId INT, IntervalTypeId INT, IntervalSubtypeId INT,
+    StartTime INT, DestinationTypeId INT, DestinationAdress NVARCHAR, Subject NVARCHAR, Extra NVARCHAR, Active BIT,
+    UseCustomSchedule BIT, Culture NVARCHAR, Language NVARCHAR, TimeZoneId NVARCHAR, LastProcessedTime DATETIME);
+CREATE TABLE ScheduleInterval (IntervalId INTEGER PRIMARY KEY, ScheduleId INT, IntervalValue INT);
+
+-- A schedule as ReportRule.FromDataRow reads it.
+CREATE VIEW ScheduleRule AS
+SELECT s.ScheduleId, s.StartTime, s.Active, s.CustomReportId, s.Culture, s.Language, s.LastProcessedTime,
+    s.UseCustomSchedule, s.DestinationTypeId,
+    CASE s.DestinationTypeId WHEN 1 THEN 'Email' WHEN 2 THEN 'File' WHEN 3 THEN 'Printer' WHEN 4 THEN 'Dialogue' END AS DestinationTypeName,
+    s.Subject, s.IntervalTypeId, s.IntervalSubtypeId,
+    COALESCE((SELECT group_concat(i.IntervalValue) FROM ScheduleInterval i WHERE i.ScheduleId = s.ScheduleId), '') AS IntervalValues,
+    s.DestinationAdress, s.Extra, s.TimeZoneId
+FROM Schedule s;
+
+-- Report definitions: names, templates, time-selection and source settings.
+CREATE TABLE ReportDefinition (RepId INT PRIMARY KEY, ReportName NVARCHAR, TemplateName NVARCHAR, IniFile NVARCHAR,
+    RptName NVARCHAR, AlternateRptName NVARCHAR, AlternativeOrientation BIT, EnabledCustomColor BIT NOT NULL DEFAULT 0,
+    HasTimeRange BIT NOT NULL DEFAULT 1, MinPeriodLength BIGINT, MaxPeriodLength BIGINT,
+    HasTimePeriodDivision BIT NOT NULL DEFAULT 0, HasTimeSpeedUnit BIT NOT NULL DEFAULT 0, AllowedTimePeriods NVARCHAR,
+    HasProdPlaces BIT, HasOperatorStations BIT, HasDepartments BIT, HasSites BIT, HasTeams BIT, HasSignatures BIT,
+    HasDowntimeTypeGroups BIT, HasDowntimeCategories BIT, HasDowntimeTypes BIT, HasOrders BIT, HasArticles BIT,
+    HasTeamsByPeriod BIT, HasShiftsByPeriod BIT, HasTasks BIT);
+
+-- Report values by section and name (spGetReportValue).
+CREATE TABLE ReportValue (RepId INT, Section NVARCHAR, ParamName NVARCHAR, Value NVARCHAR);

@@ -1,0 +1,2 @@
+DELETE FROM ScheduleInterval WHERE ScheduleId = @ScheduleId;
+DELETE FROM Schedule WHERE ScheduleId = @ScheduleId;

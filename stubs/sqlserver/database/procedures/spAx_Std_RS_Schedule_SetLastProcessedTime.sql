@@ -1,0 +1,1 @@
+UPDATE Schedule SET LastProcessedTime = @LastProcessedTime WHERE ScheduleId = @ScheduleId;

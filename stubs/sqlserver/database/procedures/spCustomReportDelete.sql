@@ -1,0 +1,1 @@
+DELETE FROM CustomReport WHERE CustomReport_Id = @CRId;

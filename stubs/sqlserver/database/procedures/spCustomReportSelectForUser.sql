@@ -1,0 +1,1 @@
+SELECT * FROM CustomReport WHERE User_Id = @UserId OR CreatedByUser_Id = @UserId OR AccessLevel = 1 ORDER BY CustomReport_Id;

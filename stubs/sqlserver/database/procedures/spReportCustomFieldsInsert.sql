@@ -1,0 +1,1 @@
+INSERT INTO ReportCustomField (CustomRepId, ParamName, ParamValue) VALUES (@CustomRepId, @Key, @Value);

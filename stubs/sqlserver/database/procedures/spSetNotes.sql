@@ -1,0 +1,1 @@
+INSERT OR REPLACE INTO ReportNotes (Client_Id, Notes) VALUES (@ClientId, @Notes);
