@@ -666,14 +666,14 @@ namespace RSBL
         {
             switch (Value)
             {
-                // Last sets isCurrent and Current sets isLast, the reverse of the other period
-                // types. Dates are left unchanged.
+                // Last sets isLast and Current sets isCurrent, as for the other period types.
+                // Dates are left unchanged.
                 case (int)CommonIntervals.Last:
-                    isCurrent = true;
+                    isLast = true;
                     break;
 
                 case (int)CommonIntervals.Current:
-                    isLast = true;
+                    isCurrent = true;
                     break;
             }
         }

@@ -438,8 +438,10 @@ namespace RSBL
 					toDta = toDta.AddHours(toTime / 100);
 					toDta = toDta.AddMinutes(toTime % 100);
 
+					// Both bounds are given, so the selection keeps them (a value of 0 would replace
+					// them with the system start date and now).
 					DateTimeSelection = new RSDate(ReportPeriod.TimePeriodType.UserSelection,
-																	0,
+																	(int)RSDate.EnabledUserDates.All,
 																	fromDta,
 																	toDta)
                                                                     .SetFirstDayOfWeekSource(firstDayOfWeekSource).SetCulture(culture)

@@ -67,3 +67,28 @@ CREATE TABLE ReportDefinition (RepId INT PRIMARY KEY, ReportName NVARCHAR, Templ
 
 -- Report values by section and name (spGetReportValue).
 CREATE TABLE ReportValue (RepId INT, Section NVARCHAR, ParamName NVARCHAR, Value NVARCHAR);
+
+-- Production structure: sites, departments, operator stations, production places.
+CREATE TABLE Site (Id INTEGER PRIMARY KEY, Name NVARCHAR, TimeZoneId NVARCHAR);
+CREATE TABLE Department (Department_Id INTEGER PRIMARY KEY, Name NVARCHAR, Site_Id INT);
+CREATE TABLE OperatorStation (OperatorStation_Id INTEGER PRIMARY KEY, Name NVARCHAR, Department_Id INT);
+CREATE TABLE ProdPlace (ProdPlace_Id INTEGER PRIMARY KEY, Name NVARCHAR, OperatorStation_Id INT);
+
+-- Downtime-type groups and downtime types; a type with IsCategory set is a downtime category.
+CREATE TABLE DTTypeGroup (DTTypeGroup_Id INTEGER PRIMARY KEY, DTTypeGroupName NVARCHAR, IsDefault BIT NOT NULL DEFAULT 0,
+    LocalizationKey NVARCHAR, LossType INT);
+CREATE TABLE DowntimeType (DTType_Id INTEGER PRIMARY KEY, DTTypeName NVARCHAR, DttypeShortName NVARCHAR, DTTypeGroup_Id INT,
+    IsCategory BIT NOT NULL DEFAULT 0);
+
+-- Teams, and the intervals in which a team worked at an operator station.
+CREATE TABLE Team (Team_Id INTEGER PRIMARY KEY, Name NVARCHAR);
+CREATE TABLE TeamInterval (Team_Id INT, OS_Id INT, StartTime DATETIME, EndTime DATETIME);
+
+-- Orders, the articles (ProductNo) they make, and tasks.
+CREATE TABLE Orders (Order_ID INTEGER PRIMARY KEY, Order_No NVARCHAR, ProductNo NVARCHAR, ProductName NVARCHAR,
+    OperatorStation_Id INT, ProdPlace_Id INT, StartTime DATETIME, EndTime DATETIME);
+CREATE TABLE OM_Task (Task_Id INTEGER PRIMARY KEY, Name NVARCHAR, OperatorStation_Id INT, StartTime DATETIME);
+
+-- A report run's temporary downtime-type groups, and the ones kept as a custom report's favourite.
+CREATE TABLE TempDTTypeGroup (Client_Id INT, DTType_Id INT, TempDTTypeGroup_Id INT);
+CREATE TABLE FavoriteDTTypeGroup (CustomReport_Id INT, DTType_Id INT, TempDTTypeGroup_Id INT);

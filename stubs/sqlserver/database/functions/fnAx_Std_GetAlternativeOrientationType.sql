@@ -1,0 +1,1 @@
+SELECT AlternativeOrientation FROM ReportDefinition WHERE RepId = @p1

@@ -1,0 +1,5 @@
+-- The report run's temporary groups become the report's favourite ones; gives how many were copied.
+DELETE FROM TempDTTypeGroup WHERE Client_Id = @Client_id;
+INSERT INTO TempDTTypeGroup (Client_Id, DTType_Id, TempDTTypeGroup_Id)
+SELECT @Client_id, DTType_Id, TempDTTypeGroup_Id FROM FavoriteDTTypeGroup WHERE CustomReport_Id = @CustomReport_Id;
+SELECT changes() AS Copied;

@@ -1,0 +1,1 @@
+SELECT AlternateRptName FROM ReportDefinition WHERE RepId = @RepId;

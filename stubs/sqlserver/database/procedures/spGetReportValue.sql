@@ -1,0 +1,1 @@
+SELECT Value FROM ReportValue WHERE RepId = @RepId AND Section = @Section AND ParamName = @ParamName;

@@ -1,0 +1,1 @@
+SELECT RptName FROM ReportDefinition WHERE RepId = @RepId;
