@@ -416,10 +416,9 @@ namespace RSBL
             string selDicValue = "";
             string dpSelection = selDicParams.TryGetValue("Department.Department_Id", out selDicValue) ? selDicValue : "";
             string PpSelection = selDicParams.TryGetValue("ProdPlace.ProdPlace_Id", out selDicValue) ? selDicValue : "";
-            string osSelection = selDicParams.TryGetValue("Orders.Order_ID", out selDicValue) ? selDicValue : "";
+            string osSelection = selDicParams.TryGetValue("OperatorStation.OperatorStation_Id", out selDicValue) ? selDicValue : "";
             string productNo = selDicParams.TryGetValue("Orders.ProductNo", out selDicValue) ? selDicValue : "";
-            // This value is read from the team selection key but is sent as @Order_Selection.
-            string orderSel = selDicParams.TryGetValue("Team.Team_Id", out selDicValue) ? selDicValue : "";
+            string orderSel = selDicParams.TryGetValue("Orders.Order_ID", out selDicValue) ? selDicValue : "";
 
             // Empty selections are left out entirely, not sent as empty strings, so the procedure
             // uses its own default for them. The same pattern applies in the TAK, adjustment and
@@ -449,8 +448,8 @@ namespace RSBL
             string selDicValue = string.Empty;
             string dpSelection = selDicParams.TryGetValue("Department.Department_Id", out selDicValue) ? selDicValue : string.Empty;
             string PpSelection = selDicParams.TryGetValue("ProdPlace.ProdPlace_Id", out selDicValue) ? selDicValue : string.Empty;
-            // The standard TAK report reads its operator-station filter from the OperatorStation
-            // key. The grouped-by-articles report above reads it from the order key instead.
+            // The TAK reports read their operator-station filter from the OperatorStation key and
+            // their order filter from the order key.
             string osSelection = selDicParams.TryGetValue("OperatorStation.OperatorStation_Id", out selDicValue) ? selDicValue : string.Empty;
             string productNo = selDicParams.TryGetValue("Orders.ProductNo", out selDicValue) ? selDicValue : string.Empty;
             string orderSel = selDicParams.TryGetValue("Orders.Order_ID", out selDicValue) ? selDicValue : string.Empty;

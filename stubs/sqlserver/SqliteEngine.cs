@@ -40,6 +40,7 @@ namespace SqlServerStandIn
         private static readonly Regex DboPrefix = new Regex(@"\[?\bdbo\]?\s*\.\s*", RegexOptions.IgnoreCase);
         private static readonly Regex SplitCall = new Regex(@"\[?\bSplit\]?\s*\(", RegexOptions.IgnoreCase);
         private static readonly Regex ParameterName = new Regex(@"@\w+");
+        private static readonly Regex UnendedStatement = new Regex(@"(?<=[^;\s])(\s*\n\s*)(?=(UPDATE|DELETE|INSERT)\s)", RegexOptions.IgnoreCase);
         private static readonly Regex OnlyName = new Regex(@"^\[?(\w+)\]?\s*;?$");
 
         private readonly SqliteConnection db;
@@ -201,12 +202,14 @@ namespace SqlServerStandIn
         }
 
         /// <summary>
-        /// Drops the dbo schema prefix and turns Split(list, delimiter) into a one-column
-        /// subquery of the list's values.
+        /// Drops the dbo schema prefix, ends a statement that the next line's UPDATE, DELETE or
+        /// INSERT follows without a semicolon (T-SQL needs none), and turns Split(list, delimiter)
+        /// into a one-column subquery of the list's values.
         /// </summary>
         public static string Rewrite(string sql)
         {
             sql = DboPrefix.Replace(sql, "");
+            sql = UnendedStatement.Replace(sql, ";$1");
             Match m;
             while ((m = SplitCall.Match(sql)).Success)
             {

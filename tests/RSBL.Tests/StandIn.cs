@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.Data.SqlClient;
 using System.IO;
+using System.Text.Json;
 using SqlServerStandIn;
 using Xunit;
 using Lib = RSBL.RSBL;
@@ -66,6 +67,19 @@ namespace RSBL.Tests
             foreach (DataRow row in Query("SELECT Parameters FROM ProcedureCall WHERE Name = @p0 ORDER BY Id DESC", procedure).Rows)
                 calls.Add((string)row[0]);
             return calls;
+        }
+
+        /// <summary>The parameters of the procedure's latest call by name.</summary>
+        public static Dictionary<string, object> LastCall(string procedure)
+        {
+            var result = new Dictionary<string, object>();
+            foreach (JsonProperty p in JsonDocument.Parse(Calls(procedure)[0]).RootElement.EnumerateObject())
+            {
+                result[p.Name] = p.Value.ValueKind == JsonValueKind.Number ? p.Value.GetInt64()
+                    : p.Value.ValueKind == JsonValueKind.String ? p.Value.GetString()
+                    : p.Value.ValueKind == JsonValueKind.Null ? null : (object)p.Value.GetRawText();
+            }
+            return result;
         }
 
         private static List<SqlParameter> Parameters(object[] values)

@@ -92,3 +92,7 @@ CREATE TABLE OM_Task (Task_Id INTEGER PRIMARY KEY, Name NVARCHAR, OperatorStatio
 -- A report run's temporary downtime-type groups, and the ones kept as a custom report's favourite.
 CREATE TABLE TempDTTypeGroup (Client_Id INT, DTType_Id INT, TempDTTypeGroup_Id INT);
 CREATE TABLE FavoriteDTTypeGroup (CustomReport_Id INT, DTType_Id INT, TempDTTypeGroup_Id INT);
+
+-- Which names of a report's data are localized: the report table, its id and name columns, and the
+-- LocalizationEntityType.TypesEnum number of the entity.
+CREATE TABLE ReportLocalization (ReportId INT, "Table" NVARCHAR, TypeId INT, IdField NVARCHAR, NameField NVARCHAR);

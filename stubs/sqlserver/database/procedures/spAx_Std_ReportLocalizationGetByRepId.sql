@@ -1,0 +1,1 @@
+SELECT "Table", TypeId, IdField, NameField FROM ReportLocalization WHERE ReportId = @ReportId;
