@@ -153,7 +153,10 @@ namespace SqlServerStandIn
             var result = new ResultSet();
             var declared = new string[reader.FieldCount];
             for (int i = 0; i < reader.FieldCount; i++)
+            {
                 result.Names.Add(reader.GetName(i));
+                declared[i] = DeclaredType(reader, i);
+            }
             while (reader.Read())
             {
                 var row = new object[reader.FieldCount];
@@ -168,6 +171,23 @@ namespace SqlServerStandIn
             for (int i = 0; i < declared.Length; i++)
                 result.Types.Add(TypeOf(declared[i]));
             return result;
+        }
+
+        /// <summary>
+        /// The column's declared type, which SQLite knows before any row is read; null for a
+        /// computed column, whose values tell its type.
+        /// </summary>
+        private static string DeclaredType(SqliteDataReader reader, int ordinal)
+        {
+            try
+            {
+                string type = reader.GetDataTypeName(ordinal);
+                return type == "BLOB" || type == "INTEGER" || type == "REAL" || type == "TEXT" ? null : type;
+            }
+            catch (InvalidOperationException)
+            {
+                return null;
+            }
         }
 
         /// <summary>

@@ -96,3 +96,23 @@ CREATE TABLE FavoriteDTTypeGroup (CustomReport_Id INT, DTType_Id INT, TempDTType
 -- Which names of a report's data are localized: the report table, its id and name columns, and the
 -- LocalizationEntityType.TypesEnum number of the entity.
 CREATE TABLE ReportLocalization (ReportId INT, "Table" NVARCHAR, TypeId INT, IdField NVARCHAR, NameField NVARCHAR);
+
+-- The downtime types that can be registered at a production place.
+CREATE TABLE ProdPlaceDTType (ProdPlace_Id INT, DTType_Id INT);
+
+-- Printers, the company, and the chart colours of each colour call (Macro) per report run.
+CREATE TABLE Printer (Printer_Id INTEGER PRIMARY KEY, Name NVARCHAR);
+CREATE TABLE Company (Name NVARCHAR);
+CREATE TABLE ColorMacro (Client_Id INT, Macro NVARCHAR, SeriesIndex INT, Name NVARCHAR, Color NVARCHAR);
+
+-- Which user groups the AD groups map to.
+CREATE TABLE ADGroupMapping (UserGroup_Id INT, ADGroupGUID NVARCHAR, ADGroupName NVARCHAR);
+
+-- Order batches and the verification of an order's lots.
+CREATE TABLE OrderBatch (OrderBatch_Id INTEGER PRIMARY KEY, Order_ID INT, Amount FLOAT, LotNo NVARCHAR);
+CREATE TABLE OrderLot (Order_ID INT, LotNumber NVARCHAR, Verified BIT, VerifiedBy NVARCHAR, Remark NVARCHAR,
+    PRIMARY KEY (Order_ID, LotNumber));
+
+-- Orders with the department of their operator station.
+CREATE VIEW OrderMachine AS
+SELECT o.*, s.Department_Id FROM Orders o LEFT JOIN OperatorStation s ON s.OperatorStation_Id = o.OperatorStation_Id;

@@ -1,0 +1,1 @@
+SELECT OperatorStation_Id AS Id FROM OperatorStation ORDER BY OperatorStation_Id;

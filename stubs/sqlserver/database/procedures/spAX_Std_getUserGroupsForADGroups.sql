@@ -1,0 +1,4 @@
+-- The user groups of the AD groups whose GUIDs @GUIDs lists (separated by ';'); the whole mapping without it.
+SELECT UserGroup_Id, ADGroupGUID, ADGroupName FROM ADGroupMapping
+WHERE @GUIDs IS NULL OR ADGroupGUID IN (SELECT value FROM Split(@GUIDs, ';'))
+ORDER BY UserGroup_Id, ADGroupGUID;

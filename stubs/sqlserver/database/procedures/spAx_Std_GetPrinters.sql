@@ -1,0 +1,1 @@
+SELECT Printer_Id, Name FROM Printer ORDER BY Name;

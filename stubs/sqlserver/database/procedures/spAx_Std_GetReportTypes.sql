@@ -1,0 +1,3 @@
+-- The report types, then their parameters.
+SELECT RepId, ReportName, TemplateName, IniFile FROM ReportDefinition ORDER BY RepId;
+SELECT RepId, Section, ParamName, Value FROM ReportValue ORDER BY RepId, Section, ParamName;

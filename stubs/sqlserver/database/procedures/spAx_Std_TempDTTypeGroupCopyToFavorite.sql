@@ -1,0 +1,3 @@
+DELETE FROM FavoriteDTTypeGroup WHERE CustomReport_Id = @CustomReport_Id;
+INSERT INTO FavoriteDTTypeGroup (CustomReport_Id, DTType_Id, TempDTTypeGroup_Id)
+SELECT @CustomReport_Id, DTType_Id, TempDTTypeGroup_Id FROM TempDTTypeGroup WHERE Client_Id = @Client_id;

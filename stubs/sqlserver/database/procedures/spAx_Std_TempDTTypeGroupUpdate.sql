@@ -1,0 +1,1 @@
+UPDATE TempDTTypeGroup SET TempDTTypeGroup_Id = @TempDttypeGroup_id WHERE Client_Id = @Client_id AND DTType_Id = @Dttype_id;

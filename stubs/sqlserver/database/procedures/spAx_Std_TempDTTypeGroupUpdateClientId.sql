@@ -1,0 +1,1 @@
+UPDATE TempDTTypeGroup SET Client_Id = @NewClient_id WHERE Client_Id = @OldClient_id;

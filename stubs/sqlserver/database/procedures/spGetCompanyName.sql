@@ -1,0 +1,1 @@
+SELECT (SELECT Name FROM Company LIMIT 1) AS CompanyName;

@@ -1,0 +1,1 @@
+SELECT RepId, ReportName, TemplateName FROM ReportDefinition ORDER BY RepId;
