@@ -1,3 +1,4 @@
+-- SQL Server stand-in: the body of the stored procedure spAX_Std_GetCommonTeamList, run on SQLite.
 -- The team intervals of the selected machines (every machine when nothing is selected): @Type -2 the one going on
 -- at @now, -1 the latest one ended by @now, otherwise those overlapping @FromDate..@ToDate.
 WITH Machine AS (

@@ -1,3 +1,4 @@
+-- SQL Server stand-in: the body of the stored procedure spAX_Std_GetTeamList, run on SQLite.
 -- The team intervals at the stations of @OS, or of the places of @PP, within @FromDate..@ToDate.
 SELECT t.OS_Id, t.Team_Id, t.StartTime, t.EndTime FROM TeamInterval t
 WHERE (@OS IS NULL OR t.OS_Id IN (SELECT value FROM Split(@OS, ',')))

@@ -1,3 +1,4 @@
+-- SQL Server stand-in: the body of the stored procedure spAX_Std_UpdateADGroups, run on SQLite.
 -- @Details rows: user group id, AD group GUID, AD group name. They replace the mapping.
 DELETE FROM ADGroupMapping;
 INSERT INTO ADGroupMapping (UserGroup_Id, ADGroupGUID, ADGroupName)

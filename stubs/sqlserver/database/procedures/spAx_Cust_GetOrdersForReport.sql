@@ -1,3 +1,4 @@
+-- SQL Server stand-in: the body of the stored procedure spAx_Cust_GetOrdersForReport, run on SQLite.
 -- As spGetOrdersForReport, and only the orders of @OrderIdSel when given.
 SELECT Order_ID, Order_No, ProductNo, ProductName FROM OrderMachine
 WHERE (@OrderIdSel IS NULL OR Order_ID IN (SELECT value FROM Split(@OrderIdSel, ',')))

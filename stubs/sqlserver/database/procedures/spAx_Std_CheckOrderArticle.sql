@@ -1,3 +1,4 @@
+-- SQL Server stand-in: the body of the stored procedure spAx_Std_CheckOrderArticle, run on SQLite.
 -- The orders of @OrdersSelection (all without it) that make an article of @ArticleSelection (any without it).
 SELECT Order_ID, Order_No, ProductNo FROM Orders
 WHERE (@OrdersSelection IS NULL OR Order_ID IN (SELECT value FROM Split(@OrdersSelection, ',')))

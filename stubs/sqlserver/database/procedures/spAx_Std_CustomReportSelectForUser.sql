@@ -1,3 +1,4 @@
+-- SQL Server stand-in: the body of the stored procedure spAx_Std_CustomReportSelectForUser, run on SQLite.
 -- The one @reportId, or the user's own reports and the shared ones of the user's @departments; then their rules.
 CREATE TEMP TABLE IF NOT EXISTS SelectedReport (CustomReport_Id INT);
 DELETE FROM SelectedReport;

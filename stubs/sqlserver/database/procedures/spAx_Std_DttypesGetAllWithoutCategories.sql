@@ -1,3 +1,4 @@
+-- SQL Server stand-in: the body of the stored procedure spAx_Std_DttypesGetAllWithoutCategories, run on SQLite.
 -- Downtime types (no categories) with their group, of a group, a production place, or the places of a station or
 -- a department when given.
 SELECT t.DTType_Id, t.DTTypeName, t.DttypeShortName, t.DTTypeGroup_Id, g.DTTypeGroupName

@@ -1,3 +1,4 @@
+-- SQL Server stand-in: the body of the stored procedure spAx_Std_GetReportNodes, run on SQLite.
 -- ID and Desc of: sites, departments, operator stations, downtime-type groups, downtime categories, downtime types,
 -- production places, teams, tasks, and the downtime types of the production places; filtered by @SiteIds, @DepIds
 -- and @PpIds when given.

@@ -1,3 +1,4 @@
+-- SQL Server stand-in: the body of the stored procedure spAx_Std_GetReportNodesByReportId, run on SQLite.
 -- Departments, operator stations, production places, downtime-type groups, downtime categories, downtime types
 -- and teams; stations and places only of the departments in @DepIds and the places in @PpIds when given.
 SELECT Department_Id, Name AS "Desc" FROM Department WHERE @DepIds IS NULL OR Department_Id IN (SELECT value FROM Split(@DepIds, ',')) ORDER BY Department_Id;

@@ -1,3 +1,4 @@
+-- SQL Server stand-in: the body of the stored procedure spAx_Std_GetReportSelectionNames, run on SQLite.
 -- Ten result sets of ID and Desc: sites, departments, operator stations, production places, downtime-type groups,
 -- downtime categories, downtime types, teams, orders, tasks.
 SELECT Id AS ID, Name AS "Desc" FROM Site WHERE Id IN (SELECT value FROM Split(@SiteIds, ',')) ORDER BY Id;

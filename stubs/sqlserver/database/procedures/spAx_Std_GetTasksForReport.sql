@@ -1,3 +1,4 @@
+-- SQL Server stand-in: the body of the stored procedure spAx_Std_GetTasksForReport, run on SQLite.
 -- Tasks of the stations given, or of the stations of the departments or places given, started in the time given.
 SELECT t.Task_Id, t.Name, t.OperatorStation_Id, t.StartTime FROM OM_Task t LEFT JOIN OperatorStation s ON s.OperatorStation_Id = t.OperatorStation_Id
 WHERE (@DepartmentId IS NULL OR s.Department_Id IN (SELECT value FROM Split(@DepartmentId, ',')))

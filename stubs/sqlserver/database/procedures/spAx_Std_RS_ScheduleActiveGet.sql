@@ -1,3 +1,4 @@
+-- SQL Server stand-in: the body of the stored procedure spAx_Std_RS_ScheduleActiveGet, run on SQLite.
 -- One row per interval value of every active schedule.
 SELECT s.ScheduleId, s.CustomReportId, s.Active, s.UseCustomSchedule, s.Language, s.Culture, s.Subject, s.Extra,
     i.IntervalValue, i.IntervalId, s.IntervalTypeId, s.IntervalSubtypeId, s.StartTime, s.DestinationTypeId,

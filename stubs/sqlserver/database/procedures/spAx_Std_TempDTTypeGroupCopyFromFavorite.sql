@@ -1,3 +1,4 @@
+-- SQL Server stand-in: the body of the stored procedure spAx_Std_TempDTTypeGroupCopyFromFavorite, run on SQLite.
 -- The report run's temporary groups become the report's favourite ones; gives how many were copied.
 DELETE FROM TempDTTypeGroup WHERE Client_Id = @Client_id;
 INSERT INTO TempDTTypeGroup (Client_Id, DTType_Id, TempDTTypeGroup_Id)

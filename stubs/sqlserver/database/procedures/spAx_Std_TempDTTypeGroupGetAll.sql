@@ -1,3 +1,4 @@
+-- SQL Server stand-in: the body of the stored procedure spAx_Std_TempDTTypeGroupGetAll, run on SQLite.
 -- Every downtime type with its group and the temporary group that the report run gave it.
 SELECT t.DTType_Id AS Dttype_Id, t.DTTypeName, t.DttypeShortName, t.DTTypeGroup_Id AS DTTypeGroup_id, g.DTTypeGroupName AS DttypeGroup,
     tg.TempDTTypeGroup_Id, tgn.DTTypeGroupName AS TempDttypeGroup

@@ -1,3 +1,4 @@
+-- SQL Server stand-in: the body of the stored procedure spGetArticlesForReport, run on SQLite.
 -- The articles of the orders that spGetOrdersForReport selects.
 SELECT DISTINCT ProductNo, ProductName FROM OrderMachine
 WHERE (@DepartmentId IS NULL OR Department_Id IN (SELECT value FROM Split(@DepartmentId, ',')))

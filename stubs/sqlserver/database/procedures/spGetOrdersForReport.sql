@@ -1,3 +1,4 @@
+-- SQL Server stand-in: the body of the stored procedure spGetOrdersForReport, run on SQLite.
 -- Orders of the departments, stations and places given, running in the time given.
 SELECT Order_ID, Order_No, ProductNo, ProductName FROM OrderMachine
 WHERE (@DepartmentId IS NULL OR Department_Id IN (SELECT value FROM Split(@DepartmentId, ',')))

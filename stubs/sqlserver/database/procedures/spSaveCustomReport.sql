@@ -1,3 +1,4 @@
+-- SQL Server stand-in: the body of the stored procedure spSaveCustomReport, run on SQLite.
 -- Departments and user groups arrive as <list><item><value>N</value></item>...</list> and are kept as "N,M".
 INSERT INTO CustomReport (CustomReportName, User_Id, CreatedByUser_Id, RepId, SelectionList, SelectionListSQL, AccessLevel,
     Created, Updated, Pdf, PeriodDivision, SpeedUnit, FromDate, ToDate, PeriodType, PeriodValue, FirstDayOfWeekSource,
