@@ -84,7 +84,7 @@ namespace SqlServerStandIn
         {
             string text = Rewrite(sql).Trim();
             Match only = OnlyName.Match(text);
-            if (only.Success && !text.StartsWith("select", StringComparison.OrdinalIgnoreCase))
+            if (only.Success)
                 return RunProcedure(only.Groups[1].Value, parameters);
             return Run(text, parameters);
         }
@@ -98,7 +98,7 @@ namespace SqlServerStandIn
             name = ProcedureName(name);
             var record = new Dictionary<string, object>();
             foreach (CallParameter p in parameters)
-                record[p.Name.Trim()] = p.Value == null || p.Value == DBNull.Value ? null : ToSqlite(p.Value);
+                record[p.Name.Trim()] = ForJson(p.Value);
             using (var cmd = new SqliteCommand("INSERT INTO ProcedureCall (Name, Parameters, Time) VALUES (@name, @parameters, @time)", db))
             {
                 cmd.Parameters.AddWithValue("@name", name);
@@ -262,8 +262,14 @@ namespace SqlServerStandIn
             if (value is Guid)
                 return value.ToString();
             if (value is List<object[]>)
-                return JsonSerializer.Serialize(((List<object[]>)value).Select(r => r.Select(ToSqlite).Select(v => v == DBNull.Value ? null : v)));
+                return JsonSerializer.Serialize(((List<object[]>)value).Select(r => r.Select(ForJson)));
             return value;
+        }
+
+        private static object ForJson(object value)
+        {
+            object stored = ToSqlite(value);
+            return stored == DBNull.Value ? null : stored;
         }
     }
 }

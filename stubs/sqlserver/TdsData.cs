@@ -58,7 +58,7 @@ namespace SqlServerStandIn
         public ushort ReadUInt16() { return r.ReadUInt16(); }
         public uint ReadUInt32() { return r.ReadUInt32(); }
         public void Skip(long count) { r.BaseStream.Position += count; }
-        public long Position { get { return r.BaseStream.Position; } set { r.BaseStream.Position = value; } }
+        public long Position { get { return r.BaseStream.Position; } }
 
         public string ReadUnicode(int chars) { return Encoding.Unicode.GetString(r.ReadBytes(chars * 2)); }
         public string ReadBVarChar() { return ReadUnicode(r.ReadByte()); }

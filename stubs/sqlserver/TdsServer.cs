@@ -4,6 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Net;
+using System.Linq;
 using System.Net.Sockets;
 using System.Text;
 using System.Threading;
@@ -214,24 +215,21 @@ namespace SqlServerStandIn
             }
         }
 
+        /// <summary>One RPC: a procedure by name, or sp_executesql by its id.</summary>
         private void RunRpc(TdsReader reader, TdsWriter answer)
         {
-            SkipAllHeaders(reader);
-            while (!reader.AtEnd)
+            string name = "";
+            try
             {
+                SkipAllHeaders(reader);
                 ushort nameLength = reader.ReadUInt16();
                 bool executeSql = nameLength == 0xFFFF && reader.ReadUInt16() == SpExecuteSql;
-                string name = nameLength == 0xFFFF ? "sp_executesql" : reader.ReadUnicode(nameLength);
+                name = nameLength == 0xFFFF ? "sp_executesql" : reader.ReadUnicode(nameLength);
                 reader.ReadUInt16();
 
                 var parameters = new List<CallParameter>();
                 while (!reader.AtEnd)
                 {
-                    long start = reader.Position;
-                    byte next = reader.ReadByte();
-                    if (next == 0xFF || next == 0x80)
-                        break;
-                    reader.Position = start;
                     var p = new CallParameter { Name = reader.ReadBVarChar() };
                     p.IsOutput = (reader.ReadByte() & 0x01) != 0;
                     p.Type = reader.ReadTypeInfo();
@@ -239,34 +237,32 @@ namespace SqlServerStandIn
                     parameters.Add(p);
                 }
 
-                try
+                List<ResultSet> results;
+                lock (engineLock)
                 {
-                    List<ResultSet> results;
-                    lock (engineLock)
-                    {
-                        if (executeSql)
-                            results = engine.RunText((string)parameters[0].Value, parameters.GetRange(Math.Min(2, parameters.Count), Math.Max(0, parameters.Count - 2)));
-                        else
-                            results = engine.RunProcedure(name, parameters);
-                    }
-                    foreach (ResultSet result in results)
-                    {
-                        answer.ResultSet(result);
-                        answer.Done(0xFF, TdsWriter.DoneMore | TdsWriter.DoneCount, result.Rows.Count);
-                    }
-                    answer.ReturnStatus(0);
-                    for (int i = 0; i < parameters.Count; i++)
-                    {
-                        if (parameters[i].IsOutput)
-                            answer.ReturnValue(i, parameters[i]);
-                    }
-                    answer.Done(0xFE, 0, 0);
+                    // sp_executesql: the statement, the parameter declarations, then the parameters.
+                    if (executeSql)
+                        results = engine.RunText((string)parameters[0].Value, parameters.Skip(2).ToList());
+                    else
+                        results = engine.RunProcedure(name, parameters);
                 }
-                catch (Exception ex)
+                foreach (ResultSet result in results)
                 {
-                    answer.Error(ex.Message, SqliteEngine.ProcedureName(name));
-                    answer.Done(0xFE, TdsWriter.DoneError, 0);
+                    answer.ResultSet(result);
+                    answer.Done(0xFF, TdsWriter.DoneMore | TdsWriter.DoneCount, result.Rows.Count);
                 }
+                answer.ReturnStatus(0);
+                for (int i = 0; i < parameters.Count; i++)
+                {
+                    if (parameters[i].IsOutput)
+                        answer.ReturnValue(i, parameters[i]);
+                }
+                answer.Done(0xFE, 0, 0);
+            }
+            catch (Exception ex)
+            {
+                answer.Error(ex.Message, SqliteEngine.ProcedureName(name));
+                answer.Done(0xFE, TdsWriter.DoneError, 0);
             }
         }
     }
