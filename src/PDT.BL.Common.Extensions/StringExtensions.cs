@@ -9,8 +9,7 @@ namespace PDT.BL.Common.Extensions
         /// </summary>
         public static T ToEnum<T>(this string value, T fallback) where T : struct
         {
-            T result;
-            return Enum.TryParse(value, out result) && Enum.IsDefined(typeof(T), result) ? result : fallback;
+            return value != null && Enum.IsDefined(typeof(T), value) ? (T)Enum.Parse(typeof(T), value) : fallback;
         }
     }
 }
