@@ -524,8 +524,8 @@ namespace RSBL
             List<SqlParameter> p = new List<SqlParameter>() {
                 new SqlParameter("@seriesIndex", seriesIndex),
             };
-            // A NULL result from the function casts to a null string rather than throwing.
-            return (string)ExecuteScalar("SELECT [dbo].[fn_GetProductionColorMacro] (@seriesIndex)", p, CommandType.Text, 0);
+            // A NULL result from the function (DBNull) gives a null string rather than throwing.
+            return ExecuteScalar("SELECT [dbo].[fn_GetProductionColorMacro] (@seriesIndex)", p, CommandType.Text, 0) as string;
 
         }
         /// <summary>

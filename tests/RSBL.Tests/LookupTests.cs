@@ -123,6 +123,7 @@ namespace RSBL.Tests
                 Assert.Equal(call.Key == "spGetColorMacroForPP" ? 2 : 3, colours.Rows.Count);
             }
             Assert.Equal("#00FF00", Lib.GetProductionColorMacro(2));
+            Assert.Null(Lib.GetProductionColorMacro(5));
         }
     }
 }
