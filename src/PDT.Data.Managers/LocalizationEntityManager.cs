@@ -9,7 +9,7 @@ namespace PDT.Data.Managers
 {
     /// <summary>
     /// Entity names per language as the database holds them (spAx_Std_EntityLocalizationGet:
-    /// Entity_Id and Name rows for a type and a language).
+    /// Entity_Id and Name rows for a type and a language, and an entity when @Entity_Id is given).
     /// </summary>
     public class LocalizationEntityManager
     {
@@ -20,7 +20,7 @@ namespace PDT.Data.Managers
         public string GetEntityLocalization(LocalizationEntityType.TypesEnum type, int id, string language, string fallback)
         {
             string name;
-            return GetLocalizations(type, language).TryGetValue(id, out name) ? name : fallback;
+            return GetLocalizations(type, language, id).TryGetValue(id, out name) ? name : fallback;
         }
 
         public static DataTable LocalizeDTTypes(DataTable table, string languageOrIdColumn, string idOrNameColumn, string nameOrTargetColumn)
@@ -65,13 +65,18 @@ namespace PDT.Data.Managers
             return table;
         }
 
-        private static Dictionary<int, string> GetLocalizations(LocalizationEntityType.TypesEnum type, string language)
+        /// <summary>
+        /// The names of one entity, or of every entity of the type without an id.
+        /// </summary>
+        private static Dictionary<int, string> GetLocalizations(LocalizationEntityType.TypesEnum type, string language, int? id = null)
         {
             var parameters = new List<SqlParameter>
             {
                 new SqlParameter("@TypeId", (int)type),
                 new SqlParameter("@Language", string.IsNullOrEmpty(language) ? Thread.CurrentThread.CurrentUICulture.Name : language)
             };
+            if (id.HasValue)
+                parameters.Add(new SqlParameter("@Entity_Id", id.Value));
             var result = new Dictionary<int, string>();
             foreach (DataRow row in RSBL.RSBL.GetDataTable("[dbo].[spAx_Std_EntityLocalizationGet]", parameters).Rows)
                 result[Convert.ToInt32(row["Entity_Id"])] = row["Name"].ToString();
