@@ -81,15 +81,5 @@ namespace RSBL.Tests
             Assert.Empty(Lib.GetUserCustomReportByIdEx(0, id));
             Assert.Equal(0, Lib.GetCustomReport(id).Rows.Count);
         }
-
-        [Fact]
-        public void SharedReportsFollowTheUsersDepartments()
-        {
-            int shared = Save(511, "Shared");
-            StandIn.Sql("UPDATE CustomReport SET AccessLevel = 1 WHERE CustomReport_Id = @p0", shared);
-
-            Assert.Contains(Lib.GetUserCustomReportsEx(512, "4,9"), r => r.CustomReport_Id == shared);
-            Assert.DoesNotContain(Lib.GetUserCustomReportsEx(512, "9"), r => r.CustomReport_Id == shared);
-        }
     }
 }

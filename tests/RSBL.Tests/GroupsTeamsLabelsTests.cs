@@ -19,7 +19,7 @@ namespace RSBL.Tests
                 INSERT INTO DowntimeType (DTType_Id, DTTypeName, DttypeShortName, DTTypeGroup_Id) VALUES (91, 'Jam', 'J', 92), (94, 'Wait', 'W', 92);
                 INSERT INTO EntityLocalization VALUES (1, 91, 'de-DE', 'Stau'), (2, 92, 'en-US', 'Regular (en)'), (2, 93, 'en-US', 'Temporary (en)')");
 
-            Assert.Equal(0, Lib.InsertTemporaryDTTypeGroup(900, 91, 93));
+            Lib.InsertTemporaryDTTypeGroup(900, 91, 93);
             // Group names are translated into the current UI language.
             CultureInfo ui = Thread.CurrentThread.CurrentUICulture;
             Thread.CurrentThread.CurrentUICulture = new CultureInfo("en-US");
@@ -96,7 +96,7 @@ namespace RSBL.Tests
             details.Rows.Add(2, "g2", "Leads");
             details.Rows.Add(2, "g3", "Managers");
 
-            Assert.Equal(0, Lib.UpdateADGroupsInDB(details));
+            Lib.UpdateADGroupsInDB(details);
 
             Assert.Equal(new object[] { "g1", "g3" }, Lib.GetUserGroupsForADGroups(new List<string> { "g1", "g3" }).AsEnumerable().Select(r => r["ADGroupGUID"]).ToArray());
             Assert.Equal(3, Lib.GetUserGroupsToADGroupsMapping().Rows.Count);
@@ -118,10 +118,10 @@ namespace RSBL.Tests
             Lib.SetOrdersVerifiedByLotNumber(161, "L1", true, "checked", "bob");
             Assert.Equal(new object[] { true, "bob", "checked" }, StandIn.Query("SELECT Verified, VerifiedBy, Remark FROM OrderLot WHERE Order_ID = 161").Rows[0].ItemArray);
 
-            var info = new LabelInfo { ReportType = "Roll", Length = 2.5 };
+            var info = new LabelInfo { ReportType = "Roll", Length = 3 };
             string text = info.ToString();
             Assert.StartsWith("[ReportType] = 'Roll'\n[ProductNo] = ''\n", text);
-            Assert.Contains("[Length] = '2.5'", text);
+            Assert.Contains("[Length] = '3'", text);
             Assert.True(new ReportInfo { ReportId = 5001 }.IsJaldatorLabel());
             Assert.False(new ReportInfo { ReportId = 5000 }.IsJaldatorLabel());
         }

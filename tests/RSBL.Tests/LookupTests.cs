@@ -30,6 +30,7 @@ namespace RSBL.Tests
                     (79, 'O-79', 'A79', 'Nut', 79, NULL, '2026-03-01 00:00:00.000', NULL);
                 INSERT INTO OM_Task VALUES (80, 'Clean', 73, '2026-01-01 10:00:00.000');
                 INSERT INTO Printer (Name) VALUES ('Office')");
+            ReportSetupTests.Define(4001, "OEE");
 
             DataSet byReport = Lib.GetSourceNodes(4001, "sv-SE", "72", "74");
             Assert.Equal(new object[] { "Stopp" }, Column(byReport.Tables[5], "Desc").ToArray());

@@ -116,6 +116,7 @@ namespace RSBL.Tests
         [Fact]
         public void OptionsAndMetadataByReportId()
         {
+            Define(4001, "OEE");
             Define(4003, "Meta", 1);
             Define(4004, "Portrait", null);
             StandIn.Sql("DELETE FROM ReportValue WHERE RepId = 4003; INSERT INTO ReportValue (RepId, Section, ParamName, Value) VALUES (4003, 'rsApp', 'Key', 'v1'), (4003, 'other', 'Key', 'v2')");

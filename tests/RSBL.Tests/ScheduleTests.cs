@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
-using System.IO;
 using System.Linq;
 using Xunit;
 using Lib = RSBL.RSBL;
@@ -52,6 +51,7 @@ namespace RSBL.Tests
         [Fact]
         public void DueRulesFromActiveSchedules()
         {
+            long log = StandIn.LogLength();
             int report = CustomReportTests.Save(531, "Due");
             // Wednesdays and Sundays at 08:00, last run a week before 2026-12-13.
             Lib.AddScheduledReport(report, Lib.IntervalType.Weekly, Lib.IntervalType.WeekDay, "3,7", new DateTime(2026, 1, 1, 8, 0, 0),
@@ -75,7 +75,7 @@ namespace RSBL.Tests
             Lib.SetAutoRuleLastProcessedTime(schedule, new DateTime(2026, 12, 13, 8, 0, 0, 300));
             Assert.All(Lib.GetActiveAutoRules().Where(r => r.CustomReportId == report), r => Assert.Null(r.GetLatestTriggerUpToNow(now)));
             Assert.DoesNotContain(Lib.GetActiveAutoRules(), r => r.ScheduleId == badCulture);
-            Assert.Contains("IndexOutOfRangeException", File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "RSLog.log")));
+            Assert.Contains("IndexOutOfRangeException", StandIn.LogSince(log));
         }
     }
 }

@@ -82,6 +82,24 @@ namespace RSBL.Tests
             return result;
         }
 
+        private static readonly string LogFile = Path.Combine(AppContext.BaseDirectory, "RSLog.log");
+
+        /// <summary>The length of the library's log, RSLog.log, so far.</summary>
+        public static long LogLength()
+        {
+            return File.Exists(LogFile) ? new FileInfo(LogFile).Length : 0;
+        }
+
+        /// <summary>What the library's log gained after the given length.</summary>
+        public static string LogSince(long length)
+        {
+            using (var stream = File.OpenRead(LogFile))
+            {
+                stream.Seek(length, SeekOrigin.Begin);
+                return new StreamReader(stream).ReadToEnd();
+            }
+        }
+
         private static List<SqlParameter> Parameters(object[] values)
         {
             var parameters = new List<SqlParameter>();

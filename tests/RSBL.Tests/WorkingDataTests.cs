@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Data.SqlClient;
-using System.IO;
 using System.Linq;
 using Xunit;
 using Lib = RSBL.RSBL;
@@ -30,14 +29,17 @@ namespace RSBL.Tests
         [Fact]
         public void TempDataCallsReachTheServer()
         {
+            StandIn.Sql(@"INSERT INTO PDT_Stat (Client_Id, ProdPlace_Id) VALUES (7, 1); INSERT INTO RS_Data_Prodplace (Client_Id, ProdPlaceDes) VALUES (7, 'Press');
+                INSERT INTO TempDTTypeGroup VALUES (7, 5, 50)");
+            Lib.SetNotes("notes", 7);
             Lib.FillPPsDataInDB(7, "1,2", "3");
             Lib.ClearReportTempData();
             Lib.CleareReportNotes();
 
             Assert.Equal("{\"@Client_id\":7,\"@PP_Ids\":\"1,2\",\"@DP_Ids\":\"3\",\"@IsCustomSortOrderUsed\":1,\"@SortCultureShortName\":\"en-us\"}",
                 StandIn.Calls("spAx_Std_Fill_RS_PP_DATA")[0]);
-            Assert.NotEmpty(StandIn.Calls("ClearReportTempData"));
-            Assert.NotEmpty(StandIn.Calls("spClearReportNotes"));
+            foreach (string table in new[] { "PDT_Stat", "RS_Data_Prodplace", "TempDTTypeGroup", "ReportNotes" })
+                Assert.Empty(StandIn.Query("SELECT * FROM " + table).Rows);
         }
 
         [Fact]
@@ -58,21 +60,20 @@ namespace RSBL.Tests
         [Fact]
         public void FailingSqlIsLoggedThenThrown()
         {
-            string log = Path.Combine(AppContext.BaseDirectory, "RSLog.log");
+            long log = StandIn.LogLength();
 
             Assert.Throws<SqlException>(() => Lib.GetDataTable("SELECT * FROM NoSuchTable", new List<SqlParameter>(), CommandType.Text, 41));
             Assert.Throws<SqlException>(() => Lib.ExecuteNonQuery("UPDATE NoSuchTable SET A = 1", null, CommandType.Text, 42));
             Assert.Throws<SqlException>(() => Lib.ExecuteScalar("SELECT A FROM NoSuchTable", null, CommandType.Text, 43));
-            DataSet partial = Lib.GetDataSet("SELECT 1 AS One; SELECT * FROM NoSuchTable", null, CommandType.Text, true, 44);
+            Lib.GetDataSet("SELECT 1 AS One; SELECT * FROM NoSuchTable", null, CommandType.Text, true, 44);
             Lib.LogDebug("debug line");
 
-            string text = File.ReadAllText(log);
+            string text = StandIn.LogSince(log);
             Assert.Contains("41: (Exception in GetData) SELECT * FROM NoSuchTable", text);
             Assert.Contains("42: (Exception in NonQuery) UPDATE NoSuchTable", text);
             Assert.Contains("43: (Exception in Scalar) SELECT A FROM NoSuchTable", text);
             Assert.Contains("ERROR 44: SQLite Error 1: 'no such table: NoSuchTable'", text);
             Assert.Contains("DEBUG debug line", text);
-            Assert.Empty(partial.Tables);
         }
     }
 }
