@@ -140,10 +140,10 @@ namespace RSBL
                 // Null and empty conditions both give an empty list rather than throwing.
                 return "";
             }
-            // The split is on the literal, case-sensitive "OR", so a value containing "OR" would
-            // be cut apart as well. Each part must contain '=', otherwise indexing [1] throws. For
+            // The split is on " OR ", as the selection builders join values, so a value such as
+            // 'MOTOR' stays whole. Each part must contain '=', otherwise indexing [1] throws. For
             // example, "Site.Id=1 OR Site.Id=2" gives "1,2".
-            string[] splitedORByEqual = ORCondition.Split(new string[] {"OR"}, StringSplitOptions.None);
+            string[] splitedORByEqual = ORCondition.Split(new string[] {" OR "}, StringSplitOptions.None);
             foreach (var splitedOrByPart in splitedORByEqual)
             {
                 string trimmed = splitedOrByPart.Trim(' ');
@@ -310,11 +310,13 @@ namespace RSBL
 
         public static List<string> GetProductNumsListFromSQL(string selection, string entityName)
         {
-            // A null selection, or one without the entity name, gives an empty list.
+            // A null selection, or one without the entity name, gives an empty list. Only the
+            // entity's own segment is read, without its parentheses.
             if (selection == null || !selection.Contains(entityName))
                 return new List<string>();
                 return
-                selection.Split(new[] {"OR"}, StringSplitOptions.None)
+                GetSplittedByFieldsSelection(selection).First(s => s.Contains(entityName)).Trim(" ()".ToCharArray())
+                    .Split(new[] {" OR "}, StringSplitOptions.None)
                     .Select(s => s.Trim().Split('=')[1].ToString())
                     .ToList();
         }

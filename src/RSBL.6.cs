@@ -329,12 +329,13 @@ namespace RSBL
                     Int32 entityId = Convert.ToInt32(row[entity.IdField].ToString());
                     String entityData = row[entity.NameField].ToString();
 
-                    // The "uncoded" check runs before the id and duplicate checks, so this row is
-                    // translated and added even when its id is below 1 or already present; a
-                    // repeated id here would make Dictionary.Add throw.
+                    // An id already present is skipped. The "uncoded" check runs before the id
+                    // check, so this row is translated and added even when its id is below 1.
+                    if (entity.NewValues.ContainsKey(entityId))
+                        continue;
                     if (entityData.ToLower() == "uncoded" && entity.LocaleType == LocalizationEntityType.TypesEnum.ChangeOvertimeDTTypeKey)
                         entityData = TekReports.GetString(Thread.CurrentThread.CurrentUICulture.Name, "cUncoded");
-                    else if (entityId < 1 || entity.NewValues.ContainsKey(entityId))
+                    else if (entityId < 1)
                         continue;
 
                     // dtDTTypeGroup is only filled for DowntimeTypeGroupKey entities; for every

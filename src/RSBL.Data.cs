@@ -518,26 +518,32 @@ namespace RSBL
 
         }
 
+        private static readonly object clientIdLock = new object();
+
         /// <summary>
         /// This reads the current stored client id, stores that value plus one, and returns the new
-        /// value. The read and the update are two separate calls. A negative stored value is
+        /// value. The read and the update are two separate calls, made under one lock so that runs
+        /// started at once in this process each get their own id. A negative stored value is
         /// treated as a failure.
         /// </summary>
         public static int GetClientId()
         {
-            // The cast to int throws if the function returns NULL or a non-int type.
-            int ClientId = (int)ExecuteScalar("SELECT [dbo].[fn_GetRSClientId] ()", null, CommandType.Text);
-            if (ClientId < 0)
-                throw new Exception("Could not get a client Id for report generation!");
-            else
+            lock (clientIdLock)
             {
-                int clientId = ClientId + 1;
-                var parameters = new List<SqlParameter>()
+                // The cast to int throws if the function returns NULL or a non-int type.
+                int ClientId = (int)ExecuteScalar("SELECT [dbo].[fn_GetRSClientId] ()", null, CommandType.Text);
+                if (ClientId < 0)
+                    throw new Exception("Could not get a client Id for report generation!");
+                else
                 {
-                    new SqlParameter("@Client_id", clientId)
-                };
-                ExecuteNonQuery("[dbo].[spUpdateRSClientId]", parameters);
-                return clientId;
+                    int clientId = ClientId + 1;
+                    var parameters = new List<SqlParameter>()
+                    {
+                        new SqlParameter("@Client_id", clientId)
+                    };
+                    ExecuteNonQuery("[dbo].[spUpdateRSClientId]", parameters);
+                    return clientId;
+                }
             }
         }
         /// <summary>

@@ -703,7 +703,8 @@ namespace RSBL
             toDateRange.InitializeTimeRange();
             DateTime timeTo = toDateRange.ToDate < this.ToDate ? toDateRange.ToDate.AddDays(1) : toDateRange.ToDate;
 
-            return (timeTo - timeFrom).Days;
+            // The end is the last second of its day, so one second is added to count that day.
+            return (timeTo.AddSeconds(1) - timeFrom).Days;
         }
 
         /// <summary>

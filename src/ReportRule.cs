@@ -41,7 +41,7 @@ namespace RSBL
         {
             // IntervalValues expects a comma-separated integer list such as "1, 3,5", giving [1,
             // 3, 5]. Blank entries are skipped, and int.Parse trims spaces around each number. A
-            // non-numeric entry throws FormatException.
+            // non-numeric entry throws FormatException. A missing or NULL value gives an empty list.
             return new ReportRule
             {
                 ScheduleId = r.CastAs("ScheduleId", 0),
@@ -57,7 +57,7 @@ namespace RSBL
                 DestinationType = r.CastAs<string>("DestinationTypeName", null),
                 Subject = r.CastAs<string>("Subject", null),
                 IntervalTypeId = (IntervalType)r.CastAs<int>("IntervalTypeId", 0),
-                IntervalValues = r.CastAs<string>("IntervalValues", null)
+                IntervalValues = r.CastAs<string>("IntervalValues", "")
                             .Split(",")
                             .Where(iv => !String.IsNullOrWhiteSpace(iv))
                             .Select(int.Parse).ToList(),

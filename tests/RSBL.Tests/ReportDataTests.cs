@@ -165,12 +165,13 @@ namespace RSBL.Tests
             Localize(4661, 2, "DTTypeGroup_Id", "DTTypeGroupName");
             Localize(4661, 3, "DTType_Id", "DTTypeName");
             StandIn.Sql(@"INSERT INTO PDT_Stat (Client_Id, DTTypeGroup_Id, DTTypeGroupName, DTType_Id, DTTypeName) VALUES
-                (660, 661, 'Default', 0, 'uncoded'), (660, 662, 'Own', -1, 'Other'), (660, 661, 'Default', 663, ' Produktionstid')");
+                (660, 661, 'Default', 0, 'uncoded'), (660, 662, 'Own', -1, 'Other'), (660, 661, 'Default', 663, ' Produktionstid'),
+                (660, 661, 'Default', 664, 'Setup'), (660, 661, 'Default', 664, 'uncoded')");
 
             Lib.LocalizeReportData(4661, 660, "de-DE");
 
             DataTable rows = StandIn.Query("SELECT DTTypeGroupName, DTTypeName FROM PDT_Stat WHERE Client_Id = 660 ORDER BY rowid");
-            Assert.Equal(new[] { "Tasks|Uncoded", "Eigene|Other", "Tasks| Produktionstid" }, rows.AsEnumerable().Select(r => r[0] + "|" + r[1]));
+            Assert.Equal(new[] { "Tasks|Uncoded", "Eigene|Other", "Tasks| Produktionstid", "Tasks|Setup", "Tasks|Setup" }, rows.AsEnumerable().Select(r => r[0] + "|" + r[1]));
 
             Lib.LocalizeDttypeGroupsOnPdtStat(660, "A¿B");
             Assert.Equal("¿", StandIn.LastCall("spAx_Std_LocalizeDtypeGroupInReportOnPdtStat")["@delimiter"]);

@@ -115,8 +115,8 @@ namespace RSBL.Tests
             Assert.True(Period(TimePeriodType.Shift, RSDate.CommonIntervals.Current).IsCurrent);
             Assert.False(Period(TimePeriodType.Shift, RSDate.CommonIntervals.Current).IsLast);
 
-            // March 2024 widened to whole days that start at 22:00: 29 Feb 22:00 to 1 Apr 21:59:59.
-            Assert.Equal(31, Period(TimePeriodType.Month, 202403, DateTime.Now, DateTime.Now).GetNumberOfDaysInTimeRange());
+            // March 2024 widened to whole days that start at 22:00: 29 Feb 22:00 to 1 Apr 21:59:59, 32 days.
+            Assert.Equal(32, Period(TimePeriodType.Month, 202403, DateTime.Now, DateTime.Now).GetNumberOfDaysInTimeRange());
         }
     }
 }

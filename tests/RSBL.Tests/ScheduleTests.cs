@@ -46,6 +46,7 @@ namespace RSBL.Tests
 
             Lib.RemoveScheduledReport(schedule);
             Assert.Empty(Lib.GetCustomReportSchedule(report));
+            Assert.Empty(ReportRule.FromDataRow(new DataTable().NewRow()).IntervalValues);
         }
 
         [Fact]

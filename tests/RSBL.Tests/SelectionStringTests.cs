@@ -47,6 +47,8 @@ namespace RSBL.Tests
             Assert.Empty(Lib.GetIdsListFromSQL("", ReportSources.cDepartmentField));
             Assert.Equal(4, Lib.GetSplittedByFieldsSelection(sel).Length);
             Assert.Equal(new List<string> { "'A'", "'B'" }, Lib.GetProductNumsListFromSQL("Orders.ProductNo='A' OR Orders.ProductNo='B'", ReportSources.cArticleField));
+            Assert.Equal(new List<string> { "'MOTOR'", "'O''Neil'" }, Lib.GetProductNumsListFromSQL(Lib.ConcatinateSqlSelection("( Site.Site_Id=1 )",
+                Lib.GetSqlSelectionForSimpleNode(new List<string> { "MOTOR", "O'Neil" }, ReportSources.cArticleField, true)), ReportSources.cArticleField));
         }
 
         [Fact]
@@ -54,6 +56,7 @@ namespace RSBL.Tests
         {
             Assert.Equal("1,2", Lib.GetParameterListFromSQLCondition("Site.Id=1 OR Site.Id=2"));
             Assert.Equal("", Lib.GetParameterListFromSQLCondition(null));
+            Assert.Equal("'MOTOR','B'", Lib.GetParameterListFromSQLCondition("Orders.ProductNo='MOTOR' OR Orders.ProductNo='B'"));
             Assert.Throws<System.IndexOutOfRangeException>(() => Lib.GetParameterListFromSQLCondition("Site.Id"));
         }
 

@@ -20,6 +20,9 @@ namespace RSBL.Tests
             Assert.Equal(11, Lib.GetClientId());
             Assert.Equal(11, Lib.GetCurrentClientId());
             Assert.Contains("\"@Client_id\":11", StandIn.Calls("spUpdateRSClientId")[0]);
+            // Runs started at once each get their own id.
+            int[] together = Enumerable.Range(0, 40).AsParallel().WithDegreeOfParallelism(4).Select(_ => Lib.GetClientId()).ToArray();
+            Assert.Equal(Enumerable.Range(12, 40), together.OrderBy(id => id));
 
             StandIn.Sql("UPDATE RS_ClientId SET Client_Id = -1");
             Assert.Throws<Exception>(() => Lib.GetClientId());
