@@ -208,10 +208,10 @@ namespace RSBL
             // The department list is split on commas with no trimming, so "1, 2" passes " 2" with
             // a leading space; an empty string yields one empty entry and still runs the procedure
             // once.
-            var deps_ = deps.Split(',').ToList<string>();
+            var depList = deps.Split(',').ToList<string>();
 
             List<SqlParameter> lstCustParameters;
-            foreach (var dep in deps_)
+            foreach (var dep in depList)
             {
                 Log.Info($"Adding department {dep}. (ClientId = {clientId}, Time range ({startDate} - {endDate})");
                 // A new list is built on every pass because a SqlParameter can belong to only one
@@ -514,10 +514,10 @@ namespace RSBL
         public static List<AutoRule> GetActiveAutoRules()
         {
             // Called with client 0 and no parameters, so it reads schedules across all clients.
-            var ResultTable = GetDataTable("[dbo].spAx_Std_RS_ScheduleActiveGet", (List<KeyValuePair<string, object>>)null, CommandType.StoredProcedure, 0);
+            var resultTable = GetDataTable("[dbo].spAx_Std_RS_ScheduleActiveGet", (List<KeyValuePair<string, object>>)null, CommandType.StoredProcedure, 0);
 
             List<AutoRule> result = new List<AutoRule>();
-            foreach (var r in ResultTable.Rows)
+            foreach (var r in resultTable.Rows)
             {
                 DataRow dr = (DataRow)r;
 
@@ -554,15 +554,15 @@ namespace RSBL
 
                     DestinationType destinationType = dr.Field<DestinationType>("DestinationTypeId");
                     string DestinationAdress = dr.Field<string>("DestinationAdress");
-                    List<string> mailList = new List<string>();
+                    List<string> addressList = new List<string>();
                     // Addresses are separated by semicolons; a blank or whitespace-only value
                     // gives an empty list instead of a single empty address. Entries are not
                     // trimmed.
                     if (!string.IsNullOrWhiteSpace(DestinationAdress))
                     {
-                        mailList = new List<string>(DestinationAdress.Split(';'));
+                        addressList = new List<string>(DestinationAdress.Split(';'));
                     }
-                    ReportDestination dest = new ReportDestination(destinationType, mailList);
+                    ReportDestination dest = new ReportDestination(destinationType, addressList);
 
                     // Read as a non-nullable DateTime, so a null LastProcessedTime throws and the
                     // whole row is skipped by the catch below.
@@ -643,8 +643,8 @@ namespace RSBL
             lstCustParameters.Add(new SqlParameter("@IntervalSubType", IntervalSubType));
             // The start time is stored as an hhmm integer and seconds are dropped; for example
             // 07:05 becomes 7 * 100 + 5 = 705 and 23:59 becomes 2359.
-            int t = starttime.Hour * 100 + starttime.Minute;
-            lstCustParameters.Add(new SqlParameter("@StartTime", t)); //Timeformat as numeric
+            int startTimeNumber = starttime.Hour * 100 + starttime.Minute;
+            lstCustParameters.Add(new SqlParameter("@StartTime", startTimeNumber)); //Timeformat as numeric
 
             lstCustParameters.Add(new SqlParameter("@DestinationType", destinationType));
             lstCustParameters.Add(new SqlParameter("@Address", address));
@@ -683,8 +683,8 @@ namespace RSBL
             lstCustParameters.Add(new SqlParameter("@IntervalSubType", IntervalSubType));
             // Same hhmm packing as when adding a schedule: 14:30 becomes 1430, with seconds
             // ignored.
-            int t = starttime.Hour * 100 + starttime.Minute;
-            lstCustParameters.Add(new SqlParameter("@StartTime", t)); //Timeformat as numeric
+            int startTimeNumber = starttime.Hour * 100 + starttime.Minute;
+            lstCustParameters.Add(new SqlParameter("@StartTime", startTimeNumber)); //Timeformat as numeric
 
             lstCustParameters.Add(new SqlParameter("@DestinationType", destinationType));
             lstCustParameters.Add(new SqlParameter("@Address", address));

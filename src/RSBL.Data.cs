@@ -59,10 +59,10 @@ namespace RSBL
         /// </summary>
         private static int GetTimeOut()
         {
-            string[] sconnectionparts = ConnectionString.Split(';');
+            string[] connectionParts = ConnectionString.Split(';');
 
             string toTag = "Connect Timeout";
-            foreach (string connectionPart in sconnectionparts)
+            foreach (string connectionPart in connectionParts)
             {
                 if (connectionPart.ToUpper().StartsWith(toTag.ToUpper()))
                 {
@@ -420,10 +420,10 @@ namespace RSBL
             {
                 // These casts need OS_Id and Team_Id to be non-null ints and StartTime and EndTime
                 // to be non-null DateTimes. A DBNull value throws InvalidCastException.
-                var bTeam = (int)res[d]["OS_Id"] != (int)res[d + 1]["OS_Id"];
-                var false_team = (int)res[d]["Team_Id"] != (int)res[d + 1]["Team_Id"];
-                var differ = ((DateTime)res[d + 1]["StartTime"]).Subtract((DateTime)res[d]["EndTime"]).TotalHours >= 4;
-                if (bTeam || false_team || differ)
+                var otherStation = (int)res[d]["OS_Id"] != (int)res[d + 1]["OS_Id"];
+                var otherTeam = (int)res[d]["Team_Id"] != (int)res[d + 1]["Team_Id"];
+                var longGap = ((DateTime)res[d + 1]["StartTime"]).Subtract((DateTime)res[d]["EndTime"]).TotalHours >= 4;
+                if (otherStation || otherTeam || longGap)
                 {
                     d++;
                     continue;
@@ -468,9 +468,9 @@ namespace RSBL
             {
                 // This is only compared with the immediately following row. A team row that comes
                 // after a different team's row is never merged back into an earlier interval.
-                var differ = ((DateTime)res[d + 1]["StartTime"]).Subtract((DateTime)res[d]["EndTime"]).TotalHours >= 4;
-                var false_team = (int)res[d]["Team_Id"] != (int)res[d + 1]["Team_Id"];
-                if (false_team || differ)
+                var longGap = ((DateTime)res[d + 1]["StartTime"]).Subtract((DateTime)res[d]["EndTime"]).TotalHours >= 4;
+                var otherTeam = (int)res[d]["Team_Id"] != (int)res[d + 1]["Team_Id"];
+                if (otherTeam || longGap)
                 {
                     d++;
                     continue;
@@ -531,12 +531,12 @@ namespace RSBL
             lock (clientIdLock)
             {
                 // The cast to int throws if the function returns NULL or a non-int type.
-                int ClientId = (int)ExecuteScalar("SELECT [dbo].[fn_GetRSClientId] ()", null, CommandType.Text);
-                if (ClientId < 0)
+                int storedClientId = (int)ExecuteScalar("SELECT [dbo].[fn_GetRSClientId] ()", null, CommandType.Text);
+                if (storedClientId < 0)
                     throw new Exception("Could not get a client Id for report generation!");
                 else
                 {
-                    int clientId = ClientId + 1;
+                    int clientId = storedClientId + 1;
                     var parameters = new List<SqlParameter>()
                     {
                         new SqlParameter("@Client_id", clientId)
@@ -551,12 +551,12 @@ namespace RSBL
         /// </summary>
         public static int GetCurrentClientId()
         {
-            int ClientId = (int)ExecuteScalar("SELECT [dbo].[fn_GetRSClientId] ()", null, CommandType.Text);
-            if (ClientId < 0)
+            int clientId = (int)ExecuteScalar("SELECT [dbo].[fn_GetRSClientId] ()", null, CommandType.Text);
+            if (clientId < 0)
                 throw new Exception("Could not get a client Id for report generation!");
             else
             {
-                return ClientId;
+                return clientId;
             }
         }
 
@@ -671,7 +671,7 @@ namespace RSBL
         public static string GetDepartmentsForSelectedTimezone(string siteId)
         {
             string sql = "select Department_Id from Department WHERE Site_Id in (select * from dbo.Split(@Site_ID,',' ))";
-            string ppList = "";
+            string departmentList = "";
             var parameters = new List<SqlParameter>()
             {
                 new SqlParameter("@Site_ID", siteId)
@@ -681,20 +681,20 @@ namespace RSBL
             {
                 foreach (DataRow dr in dt.Rows)
                 {
-                    if (ppList.Length > 0)
-                        ppList += "," + dr["Department_Id"]?.ToString();
+                    if (departmentList.Length > 0)
+                        departmentList += "," + dr["Department_Id"]?.ToString();
                     else
-                        ppList = dr["Department_Id"].ToString();
+                        departmentList = dr["Department_Id"].ToString();
                 }
             }
-            return ppList;
+            return departmentList;
         }
         public static string GetSitesForSelectedTimezone(string timezoneId)
         {
             // IN with a single parameter matches exactly one time zone id, so a comma-separated
             // value is compared as one whole string and is not split.
             string sql = "select Id from Site WHERE TimeZoneId in (@TimeZoneID)";
-            string ppList = "";
+            string siteList = "";
             var parameters = new List<SqlParameter>()
             {
                 new SqlParameter("@TimeZoneID", timezoneId)
@@ -704,13 +704,13 @@ namespace RSBL
             {
                 foreach (DataRow dr in dt.Rows)
                 {
-                    if (ppList.Length > 0)
-                        ppList += "," + dr["Id"]?.ToString();
+                    if (siteList.Length > 0)
+                        siteList += "," + dr["Id"]?.ToString();
                     else
-                        ppList = dr["Id"].ToString();
+                        siteList = dr["Id"].ToString();
                 }
             }
-            return ppList;
+            return siteList;
         }
 
         /// <summary>
@@ -731,7 +731,7 @@ namespace RSBL
         public static string GetListsStr(string tmpTable, string field, int ClientId)
         {
             string sql = "SELECT DISTINCT " + QuoteIdentifier(tmpTable) + "." + QuoteIdentifier(field) + " FROM " + QuoteIdentifier(tmpTable) + " WHERE Client_Id = @Client_Id and NOT " + QuoteIdentifier(field) + " IS NULL ";
-            string ppList = "";
+            string valueList = "";
             var parameters = new List<SqlParameter>()
             {
                 new SqlParameter("@Client_Id", ClientId)
@@ -741,13 +741,13 @@ namespace RSBL
             {
                 foreach (DataRow dr in dt.Rows)
                 {
-                    if (ppList.Length > 0)
-                        ppList += "," + dr[field]?.ToString();
+                    if (valueList.Length > 0)
+                        valueList += "," + dr[field]?.ToString();
                     else
-                        ppList = dr[field].ToString();
+                        valueList = dr[field].ToString();
                 }
             }
-            return ppList;
+            return valueList;
         }
         /// <summary>
         /// This is the same query as GetListsStr, but it returns the values as a list. The result
@@ -760,16 +760,16 @@ namespace RSBL
             {
                 new SqlParameter("@Client_Id", ClientId)
             };
-            var ppList = new List<string>();
+            var values = new List<string>();
             var dt = RSBL.GetDataTable(sql, parameters, CommandType.Text);
             if (dt != null)
             {
                 foreach (DataRow dr in dt.Rows)
                 {
-                    ppList.Add(dr[field].ToString());
+                    values.Add(dr[field].ToString());
                 }
             }
-            return ppList;
+            return values;
         }
         /// <summary>
         /// Each description appears once, ordered by its largest Sorting value among the grouped

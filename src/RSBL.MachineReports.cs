@@ -415,7 +415,7 @@ namespace RSBL
             Dictionary<string, string> selDicParams = GetAllReportSelections(reportInfo);
             string selDicValue = "";
             string dpSelection = selDicParams.TryGetValue("Department.Department_Id", out selDicValue) ? selDicValue : "";
-            string PpSelection = selDicParams.TryGetValue("ProdPlace.ProdPlace_Id", out selDicValue) ? selDicValue : "";
+            string ppSelection = selDicParams.TryGetValue("ProdPlace.ProdPlace_Id", out selDicValue) ? selDicValue : "";
             string osSelection = selDicParams.TryGetValue("OperatorStation.OperatorStation_Id", out selDicValue) ? selDicValue : "";
             string productNo = selDicParams.TryGetValue("Orders.ProductNo", out selDicValue) ? selDicValue : "";
             string orderSel = selDicParams.TryGetValue("Orders.Order_ID", out selDicValue) ? selDicValue : "";
@@ -426,8 +426,8 @@ namespace RSBL
             if (dpSelection.Length > 0)
                 parameters.Add(new SqlParameter("@Dep_Selection", dpSelection));
 
-            if (PpSelection.Length > 0)
-                parameters.Add(new SqlParameter("@PP_Selection", PpSelection));
+            if (ppSelection.Length > 0)
+                parameters.Add(new SqlParameter("@PP_Selection", ppSelection));
 
             if (osSelection.Length > 0)
                 parameters.Add(new SqlParameter("@OS_Selection", osSelection));
@@ -447,7 +447,7 @@ namespace RSBL
             Dictionary<string, string> selDicParams = GetAllReportSelections(reportInfo);
             string selDicValue = string.Empty;
             string dpSelection = selDicParams.TryGetValue("Department.Department_Id", out selDicValue) ? selDicValue : string.Empty;
-            string PpSelection = selDicParams.TryGetValue("ProdPlace.ProdPlace_Id", out selDicValue) ? selDicValue : string.Empty;
+            string ppSelection = selDicParams.TryGetValue("ProdPlace.ProdPlace_Id", out selDicValue) ? selDicValue : string.Empty;
             // The TAK reports read their operator-station filter from the OperatorStation key and
             // their order filter from the order key.
             string osSelection = selDicParams.TryGetValue("OperatorStation.OperatorStation_Id", out selDicValue) ? selDicValue : string.Empty;
@@ -455,7 +455,7 @@ namespace RSBL
             string orderSel = selDicParams.TryGetValue("Orders.Order_ID", out selDicValue) ? selDicValue : string.Empty;
 
             return CreateStdPdtTAKReport(reportInfo.ReportId, reportInfo.ClientId, reportInfo.DateTimeSelection.FromDate, reportInfo.DateTimeSelection.ToDate, reportInfo.Language, dpSelection,
-                                         PpSelection, osSelection, productNo, orderSel);
+                                         ppSelection, osSelection, productNo, orderSel);
         }
         public static bool CreateStdPdtTAKReport(int reportId, int clientId, DateTime startDate, DateTime endDate, string language, string dpSelection = "", string ppSelection = "", string osSelection = "", string productNo = "", string orderSel = "")
         {
@@ -544,22 +544,22 @@ namespace RSBL
 
             if (orderSel.Length > 0)
                 parameters.Add(new SqlParameter("@Order_Id", orderSel));
-            string sproceduerName = "[dbo].[spGetPDTScrappedSummary]";
+            string procedureName = "[dbo].[spGetPDTScrappedSummary]";
             // Reports 4124 to 4126 each use their own scrap procedure. Every other id uses the
             // standard one.
             switch (reportId)
             {
                 case 4124:
-                    sproceduerName = "dbo.spGetPDTScrappedSummaryRenmelin";
+                    procedureName = "dbo.spGetPDTScrappedSummaryRenmelin";
                     break;
                 case 4125:
-                    sproceduerName = "dbo.spGetPDTScrappedSummaryRenmelinM";
+                    procedureName = "dbo.spGetPDTScrappedSummaryRenmelinM";
                     break;
                 case 4126:
-                    sproceduerName = "dbo.spGetPDTScrappedSummaryRenmelinArticle";
+                    procedureName = "dbo.spGetPDTScrappedSummaryRenmelinArticle";
                     break;
             }
-            ExecuteNonQuery(sproceduerName, parameters, CommandType.StoredProcedure , clientId);
+            ExecuteNonQuery(procedureName, parameters, CommandType.StoredProcedure , clientId);
 
             return true;
         }

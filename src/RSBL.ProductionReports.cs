@@ -546,12 +546,12 @@ namespace RSBL
             // in place of localization; every other report is localized instead.
             if (reportId == 4045)
             {
-              var parasApplyy = new List<SqlParameter>{
+              var sortingParas = new List<SqlParameter>{
                 new SqlParameter("@Client_id", clientId),
                 new SqlParameter("@UncodedDtoString", uncodedText)
                 };
 
-                ExecuteNonQuery("[dbo].[spAx_Std_ApplySortingOnPDTDttypeGrousByPeriods]", parasApplyy, CommandType.StoredProcedure, clientId);
+                ExecuteNonQuery("[dbo].[spAx_Std_ApplySortingOnPDTDttypeGrousByPeriods]", sortingParas, CommandType.StoredProcedure, clientId);
             }
             else
             {

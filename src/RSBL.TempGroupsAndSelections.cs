@@ -143,10 +143,10 @@ namespace RSBL
             // The split is on " OR ", as the selection builders join values, so a value such as
             // 'MOTOR' stays whole. Each part must contain '=', otherwise indexing [1] throws. For
             // example, "Site.Id=1 OR Site.Id=2" gives "1,2".
-            string[] splitedORByEqual = ORCondition.Split(new string[] {" OR "}, StringSplitOptions.None);
-            foreach (var splitedOrByPart in splitedORByEqual)
+            string[] orParts = ORCondition.Split(new string[] {" OR "}, StringSplitOptions.None);
+            foreach (var orPart in orParts)
             {
-                string trimmed = splitedOrByPart.Trim(' ');
+                string trimmed = orPart.Trim(' ');
                 orParameters.Add(trimmed.Split('=')[1]);
             }
             return string.Join(",", orParameters);
@@ -479,15 +479,15 @@ namespace RSBL
             }
             // This time of day is added to the start date, so a week runs from that weekday and
             // time to the same moment seven days later.
-            var endTime = settings[PDT.BL.Common.Classes.SettingSubject.EARLIEST_START_TIME_OF_WEEK].TimeValue;
+            var startTime = settings[PDT.BL.Common.Classes.SettingSubject.EARLIEST_START_TIME_OF_WEEK].TimeValue;
             // C# % keeps the sign of the dividend, so the negated sum steps back 0 to 6 days to
             // the configured weekday. With Monday as start (1) and a Wednesday date (DayOfWeek 3):
             // -(7 + 3 - 1) % 7 = -2, giving the Monday before. With Sunday as start (7) and a
             // Sunday date (DayOfWeek 0): -(7 + 0 - 7) % 7 = 0, giving the same day.
             var startOfWeek = dateInWeek.Date.AddDays((-(7 + (int) dateInWeek.Date.DayOfWeek - startDayOfWeek))%7);
 
-            startOfWeek = startOfWeek.AddHours(endTime.Hour);
-            var startOfWeek2 = startOfWeek.AddMinutes(endTime.Minute);
+            startOfWeek = startOfWeek.AddHours(startTime.Hour);
+            var startOfWeek2 = startOfWeek.AddMinutes(startTime.Minute);
             // If the date falls on the start weekday but before the start time, it still belongs
             // to the previous week. For example, with a Monday 06:00 start, Monday 03:00 gives the
             // Monday a week earlier at 06:00.

@@ -151,7 +151,7 @@ namespace RSBL
             DataTable customFieldTable = RSBL.GetReportCustomFields(customReportId);
 			DataRow rpt = customReportTable.Rows[0];
 			var firstDayOfWeekSource = (StartOfWeekOrDaySourceType)(short)rpt["FirstDayOfWeekSource"];
-			var StartTimeOfDaySource = (StartOfWeekOrDaySourceType)(short)rpt["StartTimeOfDaySource"];
+			var startTimeOfDaySource = (StartOfWeekOrDaySourceType)(short)rpt["StartTimeOfDaySource"];
 			ReportInfo reportInfo = new ReportInfo();
 
             reportInfo.Culture = ruleCulture;
@@ -237,7 +237,7 @@ namespace RSBL
 																	fromDate,
 																	toDate)
                                                                     .SetFirstDayOfWeekSource(firstDayOfWeekSource)
-                                                                    .SetStartTimeOfDaySource(StartTimeOfDaySource).SetCulture(ruleCulture)
+                                                                    .SetStartTimeOfDaySource(startTimeOfDaySource).SetCulture(ruleCulture)
                                                                     .InitializeTimeRange();
                 // Replaces the selection built above only when SetCustomTimeRange finds a complete
                 // schedule.
@@ -258,8 +258,8 @@ namespace RSBL
 					string prodPlaceSelection = RSBL.GetSourceFromSelection("ProdPlace.ProdPlace_Id", reportInfo.SelString, true);
 					string opStationSelection = RSBL.GetSourceFromSelection("OperatorStation.OperatorStation_Id", reportInfo.SelString, true);
 					string depSelection = RSBL.GetSourceFromSelection("Department.Department_Id", reportInfo.SelString, true);
-					string helperSelection = RSBL.GetSourceFromSelection("Site.Id", reportInfo.SelString, true);
-					var teamInterval = RSBL.GetCommonTeamIntervalsForMachines(helperSelection, depSelection, opStationSelection, prodPlaceSelection, time, time, (int)reportInfo.DateTimeSelection.Value);
+					string siteSelection = RSBL.GetSourceFromSelection("Site.Id", reportInfo.SelString, true);
+					var teamInterval = RSBL.GetCommonTeamIntervalsForMachines(siteSelection, depSelection, opStationSelection, prodPlaceSelection, time, time, (int)reportInfo.DateTimeSelection.Value);
 					if (teamInterval != null && teamInterval.Count > 0)
 					{
 						reportInfo.DateTimeSelection.FromDate = (DateTime)teamInterval[0]["StartTime"];
@@ -347,15 +347,15 @@ namespace RSBL
 			}
 
 			string StrSelected = String.Empty;
-			List<SelectedSourceItem> senselectedItems = RSBL.GetSelectedSourceItemsFromDataTable(ds.Tables[0]);
+			List<SelectedSourceItem> selectedSiteItems = RSBL.GetSelectedSourceItemsFromDataTable(ds.Tables[0]);
 			List<SelectedSourceItem> selectedDepItems = RSBL.GetSelectedSourceItemsFromDataTable(ds.Tables[1]);
 			List<SelectedSourceItem> selectedOpStationItems = RSBL.GetSelectedSourceItemsFromDataTable(ds.Tables[2]);
-			List<SelectedSourceItem> selectedProdPalaceItems = RSBL.GetSelectedSourceItemsFromDataTable(ds.Tables[3]);
+			List<SelectedSourceItem> selectedProdPlaceItems = RSBL.GetSelectedSourceItemsFromDataTable(ds.Tables[3]);
 			List<SelectedSourceItem> selectedDttgItems = RSBL.GetSelectedSourceItemsFromDataTable(ds.Tables[4]);
-			List<SelectedSourceItem> selectedDttyItems = RSBL.GetSelectedSourceItemsFromDataTable(ds.Tables[5]);
-			List<SelectedSourceItem> selectedTeamItems = RSBL.GetSelectedSourceItemsFromDataTable(ds.Tables[6]);
-			List<SelectedSourceItem> selectedOrderItems = RSBL.GetSelectedSourceItemsFromDataTable(ds.Tables[7]);
-			List<string> selectedArticeItems = RSBL.GetSelectedSourceItemsFromDataTable(ds.Tables[8]).Select(d => d.Name).ToList();
+			List<SelectedSourceItem> selectedDttypeCategoryItems = RSBL.GetSelectedSourceItemsFromDataTable(ds.Tables[5]);
+			List<SelectedSourceItem> selectedDttypeItems = RSBL.GetSelectedSourceItemsFromDataTable(ds.Tables[6]);
+			List<SelectedSourceItem> selectedTeamItems = RSBL.GetSelectedSourceItemsFromDataTable(ds.Tables[7]);
+			List<string> selectedOrderNumbers = RSBL.GetSelectedSourceItemsFromDataTable(ds.Tables[8]).Select(d => d.Name).ToList();
 			List<string> selectedTasksItems = RSBL.GetSelectedSourceItemsFromDataTable(ds.Tables[9]).Select(d => d.Name).ToList();
 
 			var articles = RSBL.GetSourceFromSelection("Orders.ProductNo", custRepoInfo.SelString, true);
@@ -363,15 +363,15 @@ namespace RSBL
 			var selectedArticles = articles == "" ? new List<string>() : articles.Split(',').ToList();
 			// Empty lists are passed as null. The order of these lines is the order of the summary
 			// text.
-			StrSelected = StrSelected + RSBL.GetStrSelectionForObjectNode(senselectedItems.Count > 0 ? senselectedItems : null, TekText.GetReportsString(custRepoInfo.Language, "Node_txt_Site"));
+			StrSelected = StrSelected + RSBL.GetStrSelectionForObjectNode(selectedSiteItems.Count > 0 ? selectedSiteItems : null, TekText.GetReportsString(custRepoInfo.Language, "Node_txt_Site"));
 			StrSelected = StrSelected + RSBL.GetStrSelectionForObjectNode(selectedDepItems.Count > 0 ? selectedDepItems : null, TekText.GetReportsString(custRepoInfo.Language, "Node_txt_Department"));
 			StrSelected = StrSelected + RSBL.GetStrSelectionForObjectNode(selectedOpStationItems.Count > 0 ? selectedOpStationItems : null, TekText.GetReportsString(custRepoInfo.Language, "Node_txt_OperatorStations"));
-			StrSelected = StrSelected + RSBL.GetStrSelectionForObjectNode(selectedProdPalaceItems.Count > 0 ? selectedProdPalaceItems : null, TekText.GetReportsString(custRepoInfo.Language, "Node_txt_ProdPlaces"));
+			StrSelected = StrSelected + RSBL.GetStrSelectionForObjectNode(selectedProdPlaceItems.Count > 0 ? selectedProdPlaceItems : null, TekText.GetReportsString(custRepoInfo.Language, "Node_txt_ProdPlaces"));
 			StrSelected = StrSelected + RSBL.GetStrSelectionForObjectNode(selectedDttgItems.Count > 0 ? selectedDttgItems : null, TekText.GetReportsString(custRepoInfo.Language, "Node_txt_DowntimeTypeGroup"));
-			StrSelected = StrSelected + RSBL.GetStrSelectionForObjectNode(selectedDttyItems.Count > 0 ? selectedDttyItems : null, TekText.GetReportsString(custRepoInfo.Language, "Node_txt_DowntimeCategory"));
-			StrSelected = StrSelected + RSBL.GetStrSelectionForObjectNode(selectedTeamItems.Count > 0 ? selectedTeamItems : null, TekText.GetReportsString(custRepoInfo.Language, "Node_txt_DowntimeType"));
-			StrSelected = StrSelected + RSBL.GetStrSelectionForObjectNode(selectedOrderItems.Count > 0 ? selectedOrderItems : null, TekText.GetReportsString(custRepoInfo.Language, "Node_txt_Team"));
-			StrSelected = StrSelected + RSBL.GetStrSelectionForSimpleNode(selectedArticeItems.Count > 0 ? selectedArticeItems : null, TekText.GetString(custRepoInfo.Language, "cOrder_no"));
+			StrSelected = StrSelected + RSBL.GetStrSelectionForObjectNode(selectedDttypeCategoryItems.Count > 0 ? selectedDttypeCategoryItems : null, TekText.GetReportsString(custRepoInfo.Language, "Node_txt_DowntimeCategory"));
+			StrSelected = StrSelected + RSBL.GetStrSelectionForObjectNode(selectedDttypeItems.Count > 0 ? selectedDttypeItems : null, TekText.GetReportsString(custRepoInfo.Language, "Node_txt_DowntimeType"));
+			StrSelected = StrSelected + RSBL.GetStrSelectionForObjectNode(selectedTeamItems.Count > 0 ? selectedTeamItems : null, TekText.GetReportsString(custRepoInfo.Language, "Node_txt_Team"));
+			StrSelected = StrSelected + RSBL.GetStrSelectionForSimpleNode(selectedOrderNumbers.Count > 0 ? selectedOrderNumbers : null, TekText.GetString(custRepoInfo.Language, "cOrder_no"));
 			StrSelected = StrSelected + RSBL.GetStrSelectionForSimpleNode(selectedArticles.Count > 0 ? selectedArticles : null, TekText.GetString(custRepoInfo.Language, "cArticleNo"));
 			StrSelected = StrSelected + RSBL.GetStrSelectionForSimpleNode(selectedTasksItems.Count > 0 ? selectedTasksItems : null, TekText.GetString(custRepoInfo.Language, "cTasks"));
 
