@@ -2,10 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Data.SqlClient;
-using System.Security.Authentication;
 using System.Linq;
 using System.Threading;
-using pdtData = PDT.Data;
 using PDT.BL.Common.Extensions;
 using PDT.BL.Common.Classes;
 
@@ -517,10 +515,8 @@ namespace RSBL
             var resultTable = GetDataTable("[dbo].spAx_Std_RS_ScheduleActiveGet", (List<KeyValuePair<string, object>>)null, CommandType.StoredProcedure, 0);
 
             List<AutoRule> result = new List<AutoRule>();
-            foreach (var r in resultTable.Rows)
+            foreach (DataRow dr in resultTable.Rows)
             {
-                DataRow dr = (DataRow)r;
-
                 // Each row is read inside its own try, so a row with a null in a non-nullable
                 // column or an unconvertible value is logged and skipped while the remaining
                 // schedules still load.

@@ -4,7 +4,6 @@ using System.Data;
 using System.Data.SqlClient;
 using PDT.Data;
 using System.Linq;
-using Microsoft.Win32.SafeHandles;
 
 namespace RSBL
 {

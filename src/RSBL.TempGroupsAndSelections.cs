@@ -26,7 +26,7 @@ namespace RSBL
             if (CLIENT_ID != -1)
                 paramCollection.Add(new SqlParameter("@Client_id", CLIENT_ID));
 
-            return (System.Int32)ExecuteNonQuery("dbo.spAx_Std_TempDTTypeGroupDelete", paramCollection, CommandType.StoredProcedure);
+            return (int)ExecuteNonQuery("dbo.spAx_Std_TempDTTypeGroupDelete", paramCollection, CommandType.StoredProcedure);
         }
 
         public static DataTable GetTempGroups(string language, int Client_Id = -1, bool addNew = false)
@@ -63,7 +63,7 @@ namespace RSBL
                 new SqlParameter("@TempDttypeGroup_id", tempDttypeGroup_id),
                 new SqlParameter("@Client_id", client_id)
             };
-            return (System.Int32)ExecuteNonQuery("dbo.spAx_Std_TempDTTypeGroupInsert", paramCollection, CommandType.StoredProcedure);
+            return (int)ExecuteNonQuery("dbo.spAx_Std_TempDTTypeGroupInsert", paramCollection, CommandType.StoredProcedure);
         }
 
         public static int UpdateTemporaryDTTypeGroup(int CLIENT_ID, int dttype_id, int tempDttypeGroup_id)
@@ -75,7 +75,7 @@ namespace RSBL
                 new SqlParameter("@Client_id", CLIENT_ID)
             };
 
-            return (System.Int32)ExecuteNonQuery("dbo.spAx_Std_TempDTTypeGroupUpdate", paramCollection, CommandType.StoredProcedure);
+            return (int)ExecuteNonQuery("dbo.spAx_Std_TempDTTypeGroupUpdate", paramCollection, CommandType.StoredProcedure);
         }
 
         public static int UpdateTemporaryDTType(int CLIENT_ID, int dttype_id, int tempDttypeGroup_id, int dttype_id_old, int tempDttypeGroup_id_old)
@@ -89,7 +89,7 @@ namespace RSBL
                 new SqlParameter("@Client_id", CLIENT_ID)
             };
 
-            return (System.Int32)ExecuteNonQuery("dbo.spAx_Std_TempDTTypeUpdate", paramCollection, CommandType.StoredProcedure);
+            return (int)ExecuteNonQuery("dbo.spAx_Std_TempDTTypeUpdate", paramCollection, CommandType.StoredProcedure);
         }
 
         public static int CopyTempDttypeGroupFromFavorite(int customReport_id, int client_id)
@@ -101,7 +101,7 @@ namespace RSBL
             };
             // ExecuteScalar returns the first column of the first row. The cast throws if the
             // procedure returns no row or NULL.
-            return (System.Int32)ExecuteScalar("dbo.spAx_Std_TempDTTypeGroupCopyFromFavorite", paramCollection, CommandType.StoredProcedure);
+            return (int)ExecuteScalar("dbo.spAx_Std_TempDTTypeGroupCopyFromFavorite", paramCollection, CommandType.StoredProcedure);
         }
 
         public static int CopyTempDttypeGroupToFavorite(int customReport_id, int client_id)
@@ -111,7 +111,7 @@ namespace RSBL
                 new SqlParameter("@CustomReport_Id", customReport_id), new SqlParameter("@Client_id", client_id)
             };
 
-            return (System.Int32)ExecuteNonQuery("dbo.spAx_Std_TempDTTypeGroupCopyToFavorite", paramCollection, CommandType.StoredProcedure);
+            return (int)ExecuteNonQuery("dbo.spAx_Std_TempDTTypeGroupCopyToFavorite", paramCollection, CommandType.StoredProcedure);
         }
 
         public static void PrepareTempDTTypes_Cust_Fenrevan_PECalculation(int report_id, int client_id, string language)
@@ -180,8 +180,7 @@ namespace RSBL
                     }
                     if (sourceType.Contains(source))
                     {
-                        foundValue = ids;
-                        return foundValue;
+                        return ids;
                     }
                 }
             }
@@ -317,7 +316,7 @@ namespace RSBL
                 return
                 GetSplittedByFieldsSelection(selection).First(s => s.Contains(entityName)).Trim(" ()".ToCharArray())
                     .Split(new[] {" OR "}, StringSplitOptions.None)
-                    .Select(s => s.Trim().Split('=')[1].ToString())
+                    .Select(s => s.Trim().Split('=')[1])
                     .ToList();
         }
 
@@ -487,15 +486,15 @@ namespace RSBL
             var startOfWeek = dateInWeek.Date.AddDays((-(7 + (int) dateInWeek.Date.DayOfWeek - startDayOfWeek))%7);
 
             startOfWeek = startOfWeek.AddHours(startTime.Hour);
-            var startOfWeek2 = startOfWeek.AddMinutes(startTime.Minute);
+            startOfWeek = startOfWeek.AddMinutes(startTime.Minute);
             // If the date falls on the start weekday but before the start time, it still belongs
             // to the previous week. For example, with a Monday 06:00 start, Monday 03:00 gives the
             // Monday a week earlier at 06:00.
-            if (startOfWeek2 > dateInWeek)
+            if (startOfWeek > dateInWeek)
             {
-                startOfWeek2 = startOfWeek2.AddDays(-7);
+                startOfWeek = startOfWeek.AddDays(-7);
             }
-            return startOfWeek2;
+            return startOfWeek;
         }
 
         public static DataTable GetDttypesWithoutCategories(string language, string LoggedinOS = "", int OperatorStationId = 0,

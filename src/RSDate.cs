@@ -471,17 +471,16 @@ namespace RSBL
             // January 4 always falls in week 1, whatever day the week starts on, so it anchors the
             // week count.
             DateTime firstDayOfYear = new DateTime(year, 1, GUARANTEED_FIRST_DAY_OF_YEAR);
-            DateTime firstWeekDay = firstDayOfYear;
 
             // Days from the configured first weekday back to Jan 4. For example, Jan 4 on a
             // Thursday (4) with Monday (1) first gives 3, so week 1 starts Jan 1.
             int difference = (int)firstDayOfYear.DayOfWeek - (int)FirstDayOfWeek;
             if (difference < 0)
-                difference += RSDate.WEEK_SIZE;
+                difference += WEEK_SIZE;
 
             // Steps forward whole weeks from the start of week 1, then applies the weekly start
             // time.
-            firstWeekDay = firstDayOfYear.AddDays((week - 1) * RSDate.WEEK_SIZE - difference).Date;
+            DateTime firstWeekDay = firstDayOfYear.AddDays((week - 1) * WEEK_SIZE - difference).Date;
             fromDate = new DateTime(firstWeekDay.Year, firstWeekDay.Month, firstWeekDay.Day,
                                     StartTimeOfWeek.Hour, StartTimeOfWeek.Minute, StartTimeOfWeek.Second);
             toDate = fromDate.AddDays(WEEK_SIZE).AddSeconds(-1);
@@ -564,8 +563,7 @@ namespace RSBL
 
                 fromDate = fromDate.Add(startTime);
             }
-            toDate = fromDate;
-            toDate = toDate.AddDays(1).AddSeconds(-1);
+            toDate = fromDate.AddDays(1).AddSeconds(-1);
 
             if (toDate > DateTime.Now)
             {
@@ -603,16 +601,14 @@ namespace RSBL
             }
             // Steps back from the current day's start to the previous day's start.
             fromDate = fromDate.AddDays(-1);
-            toDate = fromDate;
-            toDate = toDate.AddDays(1).AddSeconds(-1);
+            toDate = fromDate.AddDays(1).AddSeconds(-1);
 
             // If that day has not ended yet, it moves back one more day so the range is a finished
             // day.
             if (toDate > DateTime.Now)
             {
                 fromDate = fromDate.AddDays(-1);
-                toDate = fromDate;
-                toDate = toDate.AddDays(1).AddSeconds(-1);
+                toDate = fromDate.AddDays(1).AddSeconds(-1);
             }
         }
         #endregion
@@ -690,7 +686,7 @@ namespace RSBL
             // Always 7, as a week range spans WEEK_SIZE days.
             if (Type == ReportPeriod.TimePeriodType.Week)
             {
-                return 7;
+                return WEEK_SIZE;
             }
 
             // Widens both ends out to whole days, using the start time of a day, and counts the
@@ -716,6 +712,6 @@ namespace RSBL
             Last = -1,
             Current = -2
         }
+        #endregion
     }
-    #endregion
 }

@@ -138,7 +138,7 @@ namespace RSBL
 					return "Min";
 			}
 			else
-				return speedUnit.ToString();;
+				return speedUnit.ToString();
 		}
 
 		/// <summary>
@@ -169,7 +169,7 @@ namespace RSBL
 			// is shown instead.
 			reportInfo.ReportName = reportNameString != String.Format("?[[{0}]]?", (string)rpt["ReportName"]) ? reportNameString : (string)rpt["TemplateName"];
 			// 1 only when the column is non-null and true; null or false gives 0.
-			reportInfo.AccessLevel = (!Information.IsDBNull(rpt["AccessLevel"]) ? Convert.ToBoolean(rpt["AccessLevel"]) ? true : false : false) ? 1 : 0;
+			reportInfo.AccessLevel = (!Information.IsDBNull(rpt["AccessLevel"]) ? Convert.ToBoolean(rpt["AccessLevel"]) : false) ? 1 : 0;
 			reportInfo.ReportIniShortName = (string)rpt["IniFile"];
 			reportInfo.Notes = (string)rpt["Notes"];
 			reportInfo.SelString = (string)rpt["SelectionListSQL"];

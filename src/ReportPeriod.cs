@@ -54,8 +54,7 @@ namespace RSBL
             DataTable reportTbl = RSBL.GetReportTimeSelectionSettings(report_id);
             if (reportTbl.Rows.Count > 0)
             {
-                DataRow ReportRow = reportTbl.Rows[0];
-                SetReportPeriod(ReportRow);
+                SetReportPeriod(reportTbl.Rows[0]);
             }
 
         }
@@ -83,8 +82,7 @@ namespace RSBL
             _maxPeriodLength = row.IsNull("MaxPeriodLength") ? null : (long?)row["MaxPeriodLength"];
             _hasPeriodDivision = Convert.ToBoolean(row["HasTimePeriodDivision"]);
             _hasTimeUnit = Convert.ToBoolean(row["HasTimeSpeedUnit"]);
-            string AllowedPeriods = row.IsNull("AllowedTimePeriods") ? string.Empty : (string)row["AllowedTimePeriods"];
-            _allowedPeriodTypes = GetAllowedTimePeriodsFromStr(AllowedPeriods);
+            _allowedPeriodTypes = GetAllowedTimePeriodsFromStr(row.IsNull("AllowedTimePeriods") ? string.Empty : (string)row["AllowedTimePeriods"]);
         }
 
         /// <summary>
@@ -138,8 +136,7 @@ namespace RSBL
             _maxPeriodLength = template.MaxPeriodLength;
             _hasPeriodDivision = template.HasTimePeriodDivision;
             _hasTimeUnit = template.HasTimeSpeedUnit;
-            var AllowedPeriods = template.AllowedTimePeriods;
-            _allowedPeriodTypes = GetAllowedTimePeriodsFromStr(AllowedPeriods);
+            _allowedPeriodTypes = GetAllowedTimePeriodsFromStr(template.AllowedTimePeriods);
         }
 
         public static ReportPeriod GetDxPeriods()

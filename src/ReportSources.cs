@@ -126,8 +126,8 @@ namespace RSBL
             HasDowntimeTypeGroups = RSBL.GetSelectedSourceItemsFromDataTable(ReportDataSet.Tables[4]).Count > 0;
             HasDowntimeTypeCategories = RSBL.GetSelectedSourceItemsFromDataTable(ReportDataSet.Tables[5]).Count > 0;
             HasDowntimeTypes = RSBL.GetSelectedSourceItemsFromDataTable(ReportDataSet.Tables[6]).Count > 0;
-            HasOrders = RSBL.GetSelectedSourceItemsFromDataTable(ReportDataSet.Tables[8]).Select(d => d.Name).ToList().Count > 0;
-            HasTasks = RSBL.GetSelectedSourceItemsFromDataTable(ReportDataSet.Tables[9]).Select(d => d.Name).ToList().Count > 0;
+            HasOrders = RSBL.GetSelectedSourceItemsFromDataTable(ReportDataSet.Tables[8]).Count > 0;
+            HasTasks = RSBL.GetSelectedSourceItemsFromDataTable(ReportDataSet.Tables[9]).Count > 0;
 
             // These cascades must run in this order: a site selection turns on departments, which
             // then turns on operator stations, which then turns on production places. If the order
